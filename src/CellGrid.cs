@@ -114,6 +114,16 @@ public class CellGrid : MonoBehaviour {
     public List<Unit> Units { get; private set; }
     public List<Item> Items { get; private set; }
     public ExplosiveBarrel Explosives { get; set; }
+    /// <summary>
+    /// The cells an obstacle stands on.
+    /// </summary>
+    public List<Cell> Obstacles
+    {
+        get
+        {
+            return Cells.FindAll(c => !c.Obstacle.Equals("None"));
+        }
+    }
     public MyHero Hero;
 
     public List<Upgrades> Upgrades;

@@ -301,7 +301,7 @@ public class DataManager : MonoBehaviour
                     case Item.Items.Shoes:
                         CellGrid.Instance.Items.ElementAt(i).ItemType = hero.jump;
                         break;
-                    case Item.Items.Heart:
+                    case Item.Items.Medkit:
                         CellGrid.Instance.Items.ElementAt(i).ItemType = hero.heal;
                         break;
                 }

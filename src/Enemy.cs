@@ -11,6 +11,7 @@ public class Enemy: Unit {
 	protected Transform Shield;
 	public Transform Model { get; set; }
 	public Transform Base { get; set; }
+	public int Index;
 	[Header("Stun Attributes")]
 	public bool Stunned;
 	public int StunDuration;
@@ -37,6 +38,23 @@ public class Enemy: Unit {
 			else {
 				SetModelState("Normal");
 			}
+		}
+	}
+	/// <summary>
+	/// Strikes at the hero: the attack animation, in which the shooting soldiers fire, and the
+	/// attack sound of the enemy's colour.
+	/// </summary>
+	public void Attack() {
+		Animator.CallAttackAnimation(CellGrid.Instance.Hero.transform, false);
+		AudioClip[] sounds = { AudioManager.Instance.BlueAttack, AudioManager.Instance.YellowAttack, AudioManager.Instance.OrangeAttack, AudioManager.Instance.RedAttack };
+		StartCoroutine(AudioManager.PlaySound(Audio, sounds[(int)Type]));
+	}
+	/// <summary>
+	/// Hops onto destination; without one the enemy stays where it is.
+	/// </summary>
+	public IEnumerator MovePathTowards(Cell destination) {
+		if (destination != null) {
+			yield return StartCoroutine(Move(destination, UnityEngine.Random.Range(Animator.SmallJumpHeightMin, Animator.SmallJumpHeightMax)));
 		}
 	}
 	/// <summary>

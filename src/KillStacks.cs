@@ -102,7 +102,7 @@ public class KillStacks : MonoBehaviour {
             Destroy(item.gameObject);
     }
 
-    public void CallMoveStack(Transform item, float height)
+    public void CallMoveStack(Transform item, float height = 20)
     {
         StartCoroutine(MoveStack(item, height));
     }

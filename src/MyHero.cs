@@ -332,6 +332,8 @@ public class MyHero : Unit
     GameObject _lives;
     public bool levelCleared;
     public bool UsedAdditionalAction;
+    public int armor;
+    public bool onHit;
 
     public static bool inRange;
     public static bool pulsateButton;
@@ -743,6 +745,7 @@ public class MyHero : Unit
     /// </summary>
     public override IEnumerator Defend(Unit other, int damage)
     {
+        onHit = true;
         StartCoroutine(base.Defend(other, damage));
 
         if (!dontJump)

@@ -53,18 +53,16 @@ public class NaiveAiPlayer : Player
 			
 			List<Enemy> allEnemies = CellGrid.Instance.Units.FindAll(u => u.PlayerNumber.Equals(PlayerNumber)).Select(unit => (Enemy)unit).ToList();
 			
-			// Indexes the first unstunned enemy, so this branch expects at least one.
-			es = enemies[0].FindAttackPath(CellGrid.Instance.Cells);
 			Enemy enemyTest = null, enemyAttack = null;
 			
-			if (hero.isAbleToReceiveDamage()||(hero.cantAttack && hero.canRangeAttack)) {
-				foreach (Enemy e in allEnemies) {
+			if (hero.HitPoints > 0) {
+				foreach (Enemy e in enemies) {
 					if (!e.Stunned && e.HitPoints>0)
-						StartCoroutine(e.MovePathTowards(e.GetTargetDestination()));
-					// Polls each frame until the enemy starts moving, has finished, or can attack.
+						StartCoroutine(e.MovePathTowards(CanAttack(e) ? null : GetTargetDestination(e, new List<Cell>())));
+					// Moves on once the enemy has started moving, has finished, or has attacked.
 					// Leaving on movement does not wait for the move to end.
 					while (true) {
-						if (e.IsMoving()) {
+						if (e.isMoving) {
 							break;
 						}
 						if (e.Finished == true) {
@@ -74,18 +72,13 @@ public class NaiveAiPlayer : Player
 							break;
 						} else {
 							if (CanAttack(e)) {
-								if (hero.isAbleToReceiveDamage()) {
-									Boolean stun=false;
-									if (hero.on_Shield_Use) {
-										stun=true;
-									}									
-									e.DealDamage(CellGrid.Instance.Hero, stun);
+								if (hero.HitPoints > 0) {
 									// Armour is subtracted from the attack, floored at 0. Attack 5
 									// with armour 2 gives 3, and attack 1 with armour 3 gives 0.
 									if (hero.armor <= 0)
-										hero.DealDamage(e.CalculateAttack(), CellGrid.Instance.Hero.Cell,true);
+										StartCoroutine(hero.Defend(e, e.AttackFactor));
 									else 
-										hero.DealDamage(Math.Max(e.CalculateAttack() - hero.armor, 0), CellGrid.Instance.Hero.Cell,true);
+										StartCoroutine(hero.Defend(e, Math.Max(e.AttackFactor - hero.armor, 0)));
 									e.Attack();
 								}
 								else if (enemyAttack==null) {
@@ -94,12 +87,13 @@ public class NaiveAiPlayer : Player
 									enemyAttack=e;
 								}
 								hero.onHit = false;
-								StartCoroutine(CellGrid.Instance.Hero.GetTag().IconEnable());
+								CellGrid.Instance.Lives.UpdateHealth();
 								break;
 							} else {
-								// Holds the last enemy that could not attack. If it is ranged, it
-								// may still turn and fire.
+								// Holds the last enemy that could neither move nor attack. If it is
+								// ranged, it may still turn and fire.
 								enemyTest = e;
+								break;
 							}
 						}
 						yield return new WaitForEndOfFrame();
@@ -109,25 +103,21 @@ public class NaiveAiPlayer : Player
 				// was not hit in the loop.
 				if (!hero.onHit&&enemyAttack!=null) {
 					if (hero.armor <= 0) {
-						StartCoroutine(AudioManager.PlaySound(enemyAttack.Audio, AudioManager.Instance.EnemyAttack,0f));
-						hero.DealDamage(enemyAttack.CalculateAttack(), CellGrid.Instance.Hero.Cell,true);
+						StartCoroutine(hero.Defend(enemyAttack, enemyAttack.AttackFactor));
 					}
 					else {
-						StartCoroutine(AudioManager.PlaySound(enemyAttack.Audio, AudioManager.Instance.EnemyAttack,0f));
-						hero.DealDamage(Math.Max(enemyAttack.CalculateAttack() - hero.armor, 0), CellGrid.Instance.Hero.Cell,true);
+						StartCoroutine(hero.Defend(enemyAttack, Math.Max(enemyAttack.AttackFactor - hero.armor, 0)));
 					}
-					StartCoroutine(CellGrid.Instance.Hero.GetTag().IconEnable());
+					CellGrid.Instance.Lives.UpdateHealth();
 					enemyAttack.Attack();
 				}
 				else if (enemyTest != null&&!hero.onHit) {
-					StartCoroutine(enemyTest.Animator.MoveDirection.RotateInstant(CellGrid.Instance.GetDirection(hero.Cell, CellGrid.Instance.Cells)));
+					StartCoroutine(enemyTest.Animator.MoveDirection.Rotate(hero.Cell));
 					if (enemyTest is EnemyRange) {
 						float angle = enemyTest.GetComponent<EnemyRange>().CalculateAngle(enemyTest.Animator.MoveDirection, hero.Cell);
-						// A ranged enemy fires only when, after turning, the hero lies within its
-						// variation angle.
+						// A ranged enemy fires only when the hero already lies within its variation
+						// angle as it starts to turn.
 						if (angle <= enemyTest.GetComponent<EnemyRange>().variation) {
-							StartCoroutine(AudioManager.PlaySound(enemyTest.Audio, AudioManager.Instance.EnemyAttack,0f));
-							StartCoroutine(enemyTest.Animator.WaitMoveRange(enemyTest.Animator.MoveDirection));
 							enemyTest.Attack();
 						}
 						hero.onHit=false;
@@ -136,7 +126,7 @@ public class NaiveAiPlayer : Player
 
 				// Waits for the attack animation before handing input back and ending the turn.
 				if (enemyAttack != null)
-					yield return new WaitUntil(enemyAttack.NotAnimating);
+					yield return new WaitUntil(enemyAttack.Animator.NotMoving);
 			}
 		}
 		

@@ -1134,7 +1134,7 @@ public class TransitionEffects : MonoBehaviour
     /// <summary>
     /// Fly in.
     /// </summary>
-    public IEnumerator FlyIn(Vector2 currentPos, Vector2 destination, Transform targetObject, float speed)
+    public IEnumerator FlyIn(Vector2 currentPos, Vector2 destination, Transform targetObject, float speed = 10)
     {
         BusyFlyingIn = true;
         StartCoroutine(AudioManager.PlaySound(AudioManager.Instance.general, AudioManager.Instance.MenuAnimation, 0.0f));

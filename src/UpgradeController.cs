@@ -250,7 +250,7 @@ public class UpgradeController : TransitionEffects
 	{
 		switch (type)
 		{
-		case Upgrades.Abilities.Health:
+		case Upgrades.Abilities.Heal:
 			Heal.Remove(upgrade);
 			break;
 		case Upgrades.Abilities.Jump:
