@@ -29,10 +29,10 @@ public abstract class Play : IDisposable
     }
 
     /// <summary>Starts the program and plays into Main0 past the first-start prompt.</summary>
-    protected void StartMain(int seed = 1)
+    protected void StartMain(int seed = 1, bool touch = false)
     {
         PlayerPrefs.SetInt("TutorialDone", 1);
-        Start(seed);
+        Start(seed, touch);
         Run("press Play");
         Assert.Equal("Main0", Scene);
     }
@@ -49,6 +49,44 @@ public abstract class Play : IDisposable
     protected static MyHero Hero => CellGrid.Instance.Hero;
     protected static Cell CellAt(int x, int y) => Grid.Cells.Find(c => c.OffsetCoord == new Vector2(x, y));
     protected static string TextOf(string name) => GameObject.Find(name).GetComponent<Text>().text;
+
+    /// <summary>Moves a unit onto another cell, as its own moves leave it.</summary>
+    protected static void Put(Unit unit, int x, int y)
+    {
+        unit.Cell.IsTaken = false;
+        unit.Cell = CellAt(x, y);
+        unit.Cell.IsTaken = true;
+        unit.transform.position = unit.Cell.transform.position;
+    }
+
+    /// <summary>Keeps the first enemy, at (x, y), and takes the others off the level.</summary>
+    protected static Enemy OnlyEnemy(int x, int y)
+    {
+        var enemies = Grid.Units.OfType<Enemy>().ToList();
+        foreach (Enemy other in enemies.Skip(1))
+        {
+            other.Cell.IsTaken = false;
+            Grid.Units.Remove(other);
+            UnityEngine.Object.Destroy(other.gameObject);
+        }
+        Free(x, y);
+        Put(enemies[0], x, y);
+        return enemies[0];
+    }
+
+    /// <summary>Empties a cell of obstacles, items and the barrel, so a test can use it.</summary>
+    protected static Cell Free(int x, int y)
+    {
+        Cell cell = CellAt(x, y);
+        cell.IsTaken = cell.IsExit = cell.IsUpgrade = cell.IsExplosive = false;
+        cell.Obstacle = cell.Item = "None";
+        foreach (Item item in Grid.Items.FindAll(i => i.Cell == cell))
+        {
+            Grid.Items.Remove(item);
+            UnityEngine.Object.Destroy(item.gameObject);
+        }
+        return cell;
+    }
 
     public void Dispose()
     {
