@@ -59,19 +59,38 @@ public abstract class Play : IDisposable
         unit.transform.position = unit.Cell.transform.position;
     }
 
-    /// <summary>Keeps the first enemy, at (x, y), and takes the others off the level.</summary>
+    /// <summary>Takes every enemy off the level.</summary>
+    protected static void ClearEnemies()
+    {
+        foreach (Enemy enemy in Grid.Units.OfType<Enemy>().ToList())
+        {
+            enemy.Cell.IsTaken = false;
+            Grid.Units.Remove(enemy);
+            UnityEngine.Object.Destroy(enemy.gameObject);
+        }
+    }
+
+    /// <summary>A soldier of the level's prefabs (e.g. "BlueSoldier") on (x, y), placed as the generator places it.</summary>
+    protected static Enemy Spawn(string name, int x, int y)
+    {
+        GameObject go = UnityEngine.Object.Instantiate(PCGCellGenerator.Instance.Enemies.First(e => e.name == name));
+        go.name = name;
+        go.transform.SetParent(DataManager.Instance.UnitParent);
+        Enemy enemy = go.GetComponent<Enemy>();
+        enemy.Cell = Free(x, y);
+        enemy.Cell.IsTaken = true;
+        go.transform.position = enemy.Cell.transform.position;
+        Grid.Units.Add(enemy);
+        enemy.UnitClicked += (sender, e) => Grid.CellGridState.OnUnitClicked(enemy);
+        enemy.Initialize();
+        return enemy;
+    }
+
+    /// <summary>The only enemy: a shielded orange soldier, which strikes its four neighbours.</summary>
     protected static Enemy OnlyEnemy(int x, int y)
     {
-        var enemies = Grid.Units.OfType<Enemy>().ToList();
-        foreach (Enemy other in enemies.Skip(1))
-        {
-            other.Cell.IsTaken = false;
-            Grid.Units.Remove(other);
-            UnityEngine.Object.Destroy(other.gameObject);
-        }
-        Free(x, y);
-        Put(enemies[0], x, y);
-        return enemies[0];
+        ClearEnemies();
+        return Spawn("OrangeSoldier", x, y);
     }
 
     /// <summary>Empties a cell of obstacles, items and the barrel, so a test can use it.</summary>
