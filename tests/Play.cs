@@ -34,7 +34,7 @@ public abstract class Play : IDisposable
         PlayerPrefs.SetInt("TutorialDone", 1);
         Start(seed, touch);
         Run("press Play");
-        Assert.Equal("Main0", Scene);
+        Assert.StartsWith("Main", Scene);
     }
 
     protected string Run(params string[] commands)

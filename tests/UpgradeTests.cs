@@ -1,0 +1,76 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class UpgradeTests : Play
+{
+    /// <summary>Plays into a level and clicks its upgrade tile; seed 5 offers Jump's Capacity and Heal's Health.</summary>
+    void Open(int seed = 5)
+    {
+        StartMain(seed);
+        Cell tile = Grid.Cells.Find(c => c.IsUpgrade);
+        Run("click " + tile.OffsetCoord.x + " " + tile.OffsetCoord.y);
+    }
+
+    [Fact]
+    public void TakingCapacityOnJumpRaisesItsMaximumAndUsesTheTile()
+    {
+        Open();
+
+        Run("press JumpButtons/Standard/Capacity");
+
+        Assert.Equal(4, Hero.jump.Max);
+        Assert.True(UpgradeController.Instance.UsedUpgrade);
+        Assert.True(UpgradeController.Instance.cell.transform.Find("UpgradeTile").GetChild(1).gameObject.activeSelf);
+        Assert.False(UpgradeController.Instance.gameObject.activeSelf);
+        Assert.IsType<CellGridStateUnitSelected>(Grid.CellGridState);
+        Assert.Equal(1, PlayerPrefs.GetInt("AchievementCounter"));
+        Assert.Contains("Capacity,Standard,JumpButtons,1", DataManager.GetString(DataManager.HeroData.upgrades));
+        Assert.Contains("JumpText: 提升跳约上限", Run("press OverviewButton", "press JumpTab/Tab", "show"));
+    }
+
+    [Fact]
+    public void AUsedTileDoesNotOpenAgain()
+    {
+        Open();
+        Run("press JumpButtons/Standard/Capacity");
+        Cell tile = UpgradeController.Instance.cell;
+
+        Run("click " + tile.OffsetCoord.x + " " + tile.OffsetCoord.y);
+
+        Assert.False(UpgradeController.Instance.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ARestockRefillsButDoesNotCountAsAnUpgrade()
+    {
+        Open();
+        Hero.jump.Amount = 1;
+
+        Run("wait 0.1", "press JumpButtons/Restock");
+
+        Assert.Equal(3, Hero.jump.Amount);
+        Assert.Equal(0, PlayerPrefs.GetInt("AchievementCounter"));
+    }
+
+    [Fact]
+    public void HealthAddsAHeart()
+    {
+        Open();
+
+        Run("press HealButtons/Standard/Health");
+
+        Assert.Equal(4, Hero.TotalHitPoints);
+        Assert.Equal(4, Grid.Lives.transform.childCount);
+        Assert.Equal(3, Hero.HitPoints);
+    }
+
+    [Fact]
+    public void AnAdvancedUpgradeIsForcedOnTheLevelsThatAskForIt()
+    {
+        PlayerPrefs.SetInt("MainDataManager+SaveDatalevel", 3);
+        Open();
+
+        Assert.Contains(UpgradeController.Instance.Buttons, b => b.transform.parent.name == "Advanced");
+    }
+}
