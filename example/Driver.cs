@@ -66,6 +66,8 @@ namespace Example
                     Host.Broadcast("OnApplicationFocus", arg == "on");
                     return "";
                 case "quit":
+                    // Closing the game takes its focus first, as on the device.
+                    Host.Broadcast("OnApplicationFocus", false);
                     Host.Broadcast("OnApplicationQuit");
                     Host.Quit();
                     Quit = true;

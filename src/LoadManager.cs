@@ -65,15 +65,17 @@ public class LoadManager : MonoBehaviour
     /// <summary>
     /// The order matters. LoadWorld must run first because enemies and the hero look up their cells
     /// by OffsetCoord. LoadHero must precede InitializeItems, which finds the hero in Units by
-    /// PlayerNumber 0. Only the enemy, world and upgrade loaders touch succesfull, so the flag left
-    /// by LoadEnemies decides whether Loading is cleared.
+    /// PlayerNumber 0. A failed world or enemy load has already restarted the data, so loading stops
+    /// there with Loading still set and CellGrid falls back to a fresh level.
     /// </summary>
     public void Load()
     {
         Loading = true;
         LoadWorld();
+        if (!succesfull) return;
         LoadKilledEnemies();
         LoadEnemies();
+        if (!succesfull) return;
         LoadHero();
         LoadDestroyedShields();
         DataManager.Instance.InitializeItems(
@@ -215,8 +217,8 @@ public class LoadManager : MonoBehaviour
         catch (Exception e)
         {
             Debug.LogError(e);
-            // A restart is skipped when the hero is already dead.
-            if (CellGrid.Instance.Hero.HitPoints>0) {
+            // A restart is skipped when the saved hero is already dead.
+            if (DataManager.GetInt(DataManager.HeroData.health)>0) {
             DataManager.Instance.Restart();
             }
             succesfull = false;
