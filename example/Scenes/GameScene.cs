@@ -236,7 +236,7 @@ namespace Example.Scenes
             pause.Title = Text("PausedText", panel.transform);
             Transform buttons = Obj("Buttons", panel.transform).transform;
             MenuButton("ResumeButton", buttons, () => pause.Close("Game"));
-            MenuButton("OptionsButton", buttons, () => pause.Close("Settings"));
+            MenuButton("OptionsButton", buttons, () => pause.Close("Settings")).onClick.AddPersistentListener(pause.CallOpenSettings);
             MenuButton("ScoreButton", buttons, () => pause.Close("Score"));
             MenuButton("StartNewGame", buttons, functions.StartNewGame);
             MenuButton("MainMenuButton", buttons, functions.OpenMain);
