@@ -29,6 +29,8 @@ namespace Example
             if (days != null) sb.AppendLine("map: day " + PlayerPrefs.GetInt("CurrentDay") + ", land " + PlayerPrefs.GetInt("LandCounter"));
             var buttons = Objects().Select(go => go.GetComponent<Button>()).Where(b => b != null && b.enabled && b.interactable);
             sb.AppendLine("buttons: " + string.Join(", ", buttons.Select(b => Label(b.transform)).Distinct()));
+            foreach (Toggle toggle in Objects().Select(go => go.GetComponent<Toggle>()).Where(t => t != null))
+                sb.AppendLine(toggle.transform.parent.name + ": " + (toggle.IsOn ? "on" : "off"));
             foreach (Text text in Objects().Select(go => go.GetComponent<Text>()).Where(t => t != null && t.enabled && t.color.a >= 0.05f))
             {
                 string clean = Clean(text.text);

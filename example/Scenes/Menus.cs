@@ -97,6 +97,7 @@ namespace Example.Scenes
             settings.SwipeToggle = Toggle(rows, "SwipeSetting", DataManager.Settings.swipe);
             settings.ArrowToggle = Toggle(rows, "ArrowSetting", DataManager.Settings.arrow);
             settings.FPSToggle = Toggle(rows, "FrameSetting", DataManager.Settings.frame);
+            settings.MoveToBottomToggle = Toggle(rows, "MoveBottomSetting", DataManager.Settings.moveBottom);
             Text("Text", Button("Button", Obj("DeleteAll", rows.transform).transform, Activate(confirm)).transform);
             Host.Set(settings, "_buttonParent", rows);
             Host.Set(settings, "_inMenuPositions", Column(rows.transform.childCount, 200, 100));
