@@ -47,7 +47,7 @@ namespace Example
                 case "show":
                     return Show();
                 case "press":
-                    return Press(arg);
+                    return Press(string.Join(" ", args));
                 case "click":
                     if (args.Length < 2 || !int.TryParse(args[0], out int x) || !int.TryParse(args[1], out int y)) return "usage: click X Y";
                     return Click(x, y);

@@ -241,12 +241,14 @@ public abstract class Unit : MonoBehaviour
     }
 
     /// <summary>
-    /// A killed enemy frees its cell, flies onto the KilledEnemies stack and counts as a kill.
+    /// A killed enemy frees its cell, flies onto the KilledEnemies stack and counts as a kill, for
+    /// the score and the kill achievements.
     /// </summary>
     protected virtual void OnDestroyed()
     {
         Cell.IsTaken = false;
         GameObject.Find("KilledEnemies").GetComponent<KillStacks>().CallMoveStack(transform);
         DataManager.AddValue(DataManager.SaveData.killCount, 1);
+        AchievementManager.Instance.KillEnemies();
     }
 }

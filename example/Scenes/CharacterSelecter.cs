@@ -14,7 +14,7 @@ namespace Example.Scenes
         /// </summary>
         void CharacterSelecter()
         {
-            Obj("Selector").Add<SelectorUI>();
+            SelectorUI selector = Obj("Selector").Add<SelectorUI>();
             GameObject canvas = new GameObject("Canvas", true);
             var menus = new Menus(canvas, null);
             Button("Play", canvas.transform, menus.Functions.ForceStartMain);
@@ -27,7 +27,8 @@ namespace Example.Scenes
                 switcher.UnlockedHero.GetComponent<UnityEngine.UI.Image>().sprite = Sprite(Prefabs.Characters[n - 1]);
                 switcher.UnlockText = Text("UnlockText", card.transform, "第 " + (14 - 2 * n) + " 天解锁").gameObject;
                 switcher.UnlockText.SetActive(n > 1);
-                switcher.SelectButton = Image("SelectButton", card.transform).gameObject;
+                int character = n;
+                switcher.SelectButton = Button("SelectButton", card.transform, () => selector.Select(character)).gameObject;
                 switcher.SelectedButton = Image("SelectedButton", card.transform, false).gameObject;
             }
         }
