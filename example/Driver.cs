@@ -140,6 +140,7 @@ namespace Example
             if (cell == null) return "no cell " + x + " " + y;
             Host.PointerEnter(null);
             Host.PointerEnter(cell.gameObject);
+            Host.MouseDown(grid.gameObject);
             Host.MouseUp(grid.gameObject);
             return "";
         }

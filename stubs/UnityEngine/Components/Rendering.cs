@@ -19,8 +19,6 @@ namespace UnityEngine
         internal override Object CloneAsset() => new Material(this);
 
         public void SetColor(string name, Color value) => m_Colors[name] = value;
-
-        internal Color GetColor(string name) => m_Colors.TryGetValue(name, out Color c) ? c : Color.black;
     }
 
     public sealed class Sprite : Object

@@ -54,8 +54,8 @@ namespace UnityEngine
             if ((object)target != null) Engine.SendToObject(target, "OnMouseUp");
         }
 
-        // Not in the brief's list: a press, for Input.GetMouseButtonDown(0) and OnMouseDown.
-        internal static void MouseDown(GameObject target)
+        // The press of a click: Input.GetMouseButtonDown(0) during the next frame and OnMouseDown to target.
+        public static void MouseDown(GameObject target)
         {
             Input.s_PendingMouseDown = true;
             if ((object)target != null) Engine.SendToObject(target, "OnMouseDown");

@@ -18,7 +18,6 @@ namespace UnityEngine
 
         internal virtual string GetName() => m_Name;
         internal virtual void SetName(string value) => m_Name = value;
-        internal int GetInstanceID() => m_InstanceID;
         internal virtual bool IsAlive => !m_Destroyed;
 
         // A freshly made copy with a new instance id (for Objects that are not part of a hierarchy).

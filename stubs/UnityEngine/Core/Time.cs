@@ -13,7 +13,6 @@ namespace UnityEngine
         public static float time => (float)s_Time;
         public static float timeScale { get => s_TimeScale; set => s_TimeScale = value; }
         public static float realtimeSinceStartup => (float)s_Realtime;
-        internal static int frameCount => s_FrameCount;
 
         internal static void Advance()
         {
