@@ -90,8 +90,6 @@ namespace Example.Scenes
             Host.Set(heart, "_depleted", Sprite("HeartEmpty"));
         }
 
-        public GameObject Hero(int selectedCharacter) => Heroes[Mathf.Clamp(selectedCharacter, 1, 6) - 1];
-
         static GameObject Particles(string name)
         {
             GameObject go = Host.CreatePrefab(name);
