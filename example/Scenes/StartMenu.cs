@@ -9,7 +9,8 @@ namespace Example.Scenes
     {
         /// <summary>
         /// _StartMenu: the objects that keep themselves across scenes (audio, achievements, Game
-        /// Center, SceneChecker), DataManager, and the menu canvas with its buttons.
+        /// Center, SceneChecker), the remover of a level generator left from a game, DataManager,
+        /// and the menu canvas with its buttons.
         /// </summary>
         void StartMenu()
         {
@@ -24,6 +25,7 @@ namespace Example.Scenes
 
             Achievements(Obj("AchievementManager").Add<AchievementManager>());
             Obj("GameCenter").Add<GameCenter>();
+            Obj("PCGDestroyer").Add<PCGDestroyer>();
             SceneChecker checker = Obj("SceneChecker").Add<SceneChecker>();
             checker.CycleInterval = CycleInterval;
             for (int i = 0; i < Variants; i++)
