@@ -123,13 +123,10 @@ public class CellGridStateUnitSelected : CellGridState
 	}
 
 	/// <summary>
-	/// The cells of the eight rays up to their first blocker; units and the barrel do not block.
+	/// The cells of the eight rays up to their first blocker, which stays a target; units do not block.
 	/// </summary>
 	List<Cell> RangeTargets()
 	{
-		List<Cell> ignore = _cellGrid.Units.ConvertAll(u => u.Cell);
-		if (_cellGrid.Explosives != null)
-			ignore.Add(_cellGrid.Explosives.Cell);
-		return _hero.RemoveObstaclesFrom(_hero.FindRangeAttackPath(_cellGrid.Cells), ignore);
+		return _hero.RemoveObstaclesFrom(_hero.FindRangeAttackPath(_cellGrid.Cells), _cellGrid.Units.ConvertAll(u => u.Cell));
 	}
 }

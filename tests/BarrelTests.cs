@@ -4,12 +4,12 @@ using Xunit;
 public class BarrelTests : Play
 {
     [Fact]
-    public void AShotBarrelKillsAWoundedEnemyBreaksAShieldAndFreesItsCell()
+    public void TheBarrelEndsTheRayAndWhenShotKillsAWoundedEnemyBreaksAShieldAndFreesItsCell()
     {
         StartMain();
         ClearEnemies();
         for (int y = 0; y < 3; y++) Free(3, y);
-        Put(Hero, 3, 0);
+        Put(Hero, 3, 1);
         ExplosiveBarrel barrel = Grid.Explosives;
         barrel.Cell.IsTaken = barrel.Cell.IsExplosive = false;
         barrel.Cell = Free(3, 3);
@@ -19,7 +19,11 @@ public class BarrelTests : Play
         wounded.HitPoints = 1;
         Grid.CellGridState = new CellGridStateUnitSelected(Grid, Hero, false);
 
-        Run("press RangeButton", "click 3 3");
+        Run("press RangeButton", "click 3 4");
+        Assert.Equal(MyHero.States.RangeAttack, Hero.State);
+        Assert.Equal(3, Hero.range.Amount);
+
+        Run("click 3 3");
 
         Assert.DoesNotContain(wounded, Grid.Units);
         Assert.Equal(1, shielded.HitPoints);
