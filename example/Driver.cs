@@ -121,7 +121,7 @@ namespace Example
             Button button = TextScreen.Objects().Select(go => go.GetComponent<Button>())
                 .FirstOrDefault(b => b != null && Matches(b.transform, names));
             if (button == null) return "no active button " + path;
-            return Host.Press(button) ? "" : "button " + path + " is not interactable";
+            return Host.Press(button) ? "" : "button " + path + " is not interactable or is under a menu";
         }
 
         static bool Matches(Transform t, string[] names)

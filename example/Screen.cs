@@ -27,7 +27,7 @@ namespace Example
             if (grid != null && grid.Cells != null && grid.Units != null) Grid(sb, grid);
             GameObject days = GameObject.Find("Days");
             if (days != null) sb.AppendLine("map: day " + PlayerPrefs.GetInt("CurrentDay") + ", land " + PlayerPrefs.GetInt("LandCounter"));
-            var buttons = Objects().Select(go => go.GetComponent<Button>()).Where(b => b != null && b.enabled && b.interactable).ToList();
+            var buttons = Objects().Select(go => go.GetComponent<Button>()).Where(b => b != null && b.enabled && b.interactable && !Host.Covered(b.gameObject)).ToList();
             sb.AppendLine("buttons: " + string.Join(", ", buttons.Select(b => buttons.Count(o => o.name == b.name) > 1 && b.transform.parent != null
                 ? b.transform.parent.name + "/" + b.name : Label(b.transform)).Distinct()));
             foreach (Toggle toggle in Objects().Select(go => go.GetComponent<Toggle>()).Where(t => t != null))

@@ -48,12 +48,15 @@ public class GameOverTests : Play
     }
 
     [Fact]
-    public void PauseAndResumeGiveTheHeroItsTurnBack()
+    public void PauseCoversTheLevelAndResumeGivesTheHeroItsTurnBack()
     {
         StartMain(5);
 
         Run("press PauseButton");
-        Assert.Contains("PausedText: 暂停", Run("show"));
+        string paused = Run("press JumpButton", "show");
+        Assert.Contains("PausedText: 暂停", paused);
+        Assert.DoesNotContain("JumpButton,", paused);
+        Assert.Equal(MyHero.States.Move, Hero.State);
         Run("click 1 1");
         Assert.Equal(CellAt(1, 0), Hero.Cell);
 

@@ -75,6 +75,8 @@ namespace Example.Scenes
 
             GameObject canvas = new GameObject("Canvas", true);
             Transform c = canvas.transform;
+            // The level's own buttons come first, so every menu is drawn over them.
+            Button pauseButton = Button("PauseButton", c), overviewButton = Button("OverviewButton", c);
             var menus = new Menus(canvas, cam.transform);
             grid._transition = menus.Wire(gridObject.Add<TransitionEffects>());
             DataObject(units, items, Text("LevelText", c), killed, shields);
@@ -87,8 +89,8 @@ namespace Example.Scenes
             ScoreMenu score = Score(c, menus);
             Settings settings = menus.Settings(c);
             Pause pause = PauseMenu(c, menus, functions, settings, score);
-            Button("PauseButton", c, Activate(pause.gameObject));
-            Button("OverviewButton", c, Activate(overview.gameObject));
+            pauseButton.onClick.AddPersistentListener(Activate(pause.gameObject));
+            overviewButton.onClick.AddPersistentListener(Activate(overview.gameObject));
             if (tutorial) Tutorial(scene, grid, c, units, items);
         }
 
@@ -136,6 +138,7 @@ namespace Example.Scenes
         static Transform UpgradePanel(Transform c, Menus menus)
         {
             GameObject panel = Obj("Upgrades", c, false);
+            Host.Cover(panel);
             UpgradeController controller = menus.Wire(panel.Add<UpgradeController>());
             Transform parent = Obj("UpgradesParent", c).transform;
             UpgradeGroup(parent, controller, "HealButtons", Upgrades.Abilities.Heal, ("Health", Upgrades.Upgrade.Pickup, 3), ("Heal", Upgrades.Upgrade.Ability, 1), ("Capacity", Upgrades.Upgrade.Capacity, 3));
@@ -179,6 +182,7 @@ namespace Example.Scenes
         static UpgradeOverview Overview(Transform c, Menus menus)
         {
             GameObject panel = Obj("UpgradeOverview", c, false);
+            Host.Cover(panel);
             UpgradeOverview overview = menus.Wire(panel.Add<UpgradeOverview>());
             overview.parent = Obj("Panel", panel.transform);
             overview.Title = Text("Title", panel.transform);
@@ -205,6 +209,7 @@ namespace Example.Scenes
         static void GameOver(Transform c, Menus menus, ButtonFunctions functions)
         {
             GameObject panel = Obj("GameOverMenu", c, false);
+            Host.Cover(panel);
             Exit exit = menus.Wire(panel.Add<Exit>());
             Text("GameOverText", panel.transform);
             Host.Set(exit, "_leaderBoard", Text("LeaderBoard", panel.transform));
@@ -221,6 +226,7 @@ namespace Example.Scenes
         static ScoreMenu Score(Transform c, Menus menus)
         {
             GameObject panel = Obj("ScoreMenu", c, false);
+            Host.Cover(panel);
             ScoreMenu score = menus.Wire(panel.Add<ScoreMenu>());
             score.Title = Text("Title", panel.transform);
             score.ScoreText = Text("ScoreText", Obj("Score", panel.transform).transform);
@@ -232,6 +238,7 @@ namespace Example.Scenes
         static Pause PauseMenu(Transform c, Menus menus, ButtonFunctions functions, Settings settings, ScoreMenu score)
         {
             GameObject panel = Obj("PauseMenu", c);
+            Host.Cover(panel);
             Pause pause = menus.Wire(panel.Add<Pause>());
             pause.Title = Text("PausedText", panel.transform);
             Transform buttons = Obj("Buttons", panel.transform).transform;

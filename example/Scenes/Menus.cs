@@ -55,7 +55,11 @@ namespace Example.Scenes
             Text("OptionsText", OptionsButton.transform);
             Button("StoreButton", c);
             Button("PurchaseButton", c);
-            foreach (GameObject overlay in new[] { Overlay1, Overlay2 }) Button("MainMenuButton", overlay.transform, Functions.OpenMain);
+            foreach (GameObject overlay in new[] { Overlay1, Overlay2 })
+            {
+                Host.Cover(overlay);
+                Button("MainMenuButton", overlay.transform, Functions.OpenMain);
+            }
         }
 
         /// <summary>What every TransitionEffects (and its menus) reads from the inspector.</summary>
@@ -79,6 +83,7 @@ namespace Example.Scenes
         public Settings Settings(Transform canvas)
         {
             GameObject panel = Obj("Settings", canvas, false);
+            Host.Cover(panel);
             Settings settings = Wire(panel.Add<Settings>());
             GameObject confirm = Obj("DeleteConfirmation", canvas, false);
             DeleteConfirmation deletion = confirm.Add<DeleteConfirmation>();

@@ -38,14 +38,14 @@ namespace Example.Scenes
             GameObject canvas = new GameObject("Canvas", true);
             var menus = new Menus(canvas, null);
             ButtonFunctions functions = menus.Functions;
-            Settings settings = menus.Settings(canvas.transform);
-            menus.OptionsButton.gameObject.SetActive(true);
-            menus.OptionsButton.onClick.AddPersistentListener(Activate(settings.gameObject));
             Button("Play", canvas.transform, functions.StartGame);
             functions.SurvivorMode = Button("SurvivorMode", canvas.transform, functions.OpenQuickMode).gameObject;
             functions.Unlock = Button("Unlock", canvas.transform, functions.PulsateText).gameObject;
             Button("Characters", canvas.transform, functions.StartSelecter);
             Button("Exit", canvas.transform, functions.ExitGame);
+            Settings settings = menus.Settings(canvas.transform);
+            menus.OptionsButton.gameObject.SetActive(true);
+            menus.OptionsButton.onClick.AddPersistentListener(Activate(settings.gameObject));
             functions.PurchaseButton = canvas.transform.Find("PurchaseButton").gameObject;
             functions.PurchaseOverlay = Obj("PurchaseOverlay", canvas.transform, false);
             functions.Banner = Obj("Banner", canvas.transform);

@@ -70,7 +70,7 @@ namespace UnityEngine
             return list;
         }
 
-        static void Collect(GameObject go, List<GameObject> into)
+        internal static void Collect(GameObject go, List<GameObject> into)
         {
             into.Add(go);
             foreach (Transform child in go.transform.m_Children) Collect(child.m_GameObject, into);

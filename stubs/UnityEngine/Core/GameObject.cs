@@ -10,6 +10,7 @@ namespace UnityEngine
         [NonSerialized] internal bool m_ActiveSelf = true;
         [NonSerialized] internal string m_Tag = "Untagged";
         [NonSerialized] internal SceneData m_RootScene;   // set on root objects only
+        [NonSerialized] internal bool m_Covers;           // a full-screen panel that catches the pointer (Host.Cover)
 
         // Detached object with a transform; the caller places it (root or child).
         internal GameObject(string name, bool rectTransform, bool detached)

@@ -1,6 +1,7 @@
 // Stand-in for the Unity player itself: the internal API the start program and tests drive the headless engine with (no rendering, physics or sound).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.UI;
 
 namespace UnityEngine
@@ -61,9 +62,21 @@ namespace UnityEngine
             if ((object)target != null) Engine.SendToObject(target, "OnMouseDown");
         }
 
+        // Marks a menu panel as full-screen: while shown it catches the pointer, as its background would for Unity's UI raycast.
+        public static void Cover(GameObject panel) => panel.m_Covers = true;
+
+        // Whether a shown full-screen panel is drawn over target, that is, comes after it in the hierarchy.
+        public static bool Covered(GameObject target)
+        {
+            var order = new List<GameObject>();
+            foreach (GameObject root in Engine.ActiveRoots()) Engine.Collect(root, order);
+            int at = order.IndexOf(target);
+            return at >= 0 && order.Skip(at + 1).Any(go => go.m_Covers && go.activeInHierarchy);
+        }
+
         public static bool Press(Button button)
         {
-            if (button == null || !button.isActiveAndEnabled || !button.interactable) return false;
+            if (button == null || !button.isActiveAndEnabled || !button.interactable || Covered(button.gameObject)) return false;
             try { button.onClick.Invoke(); }
             catch (Exception ex) { Engine.LogException(ex); }
             return true;
