@@ -953,6 +953,7 @@ public class MyHero : Unit
             Item item = CellGrid.Instance.Items.Find(i => i.Cell.Equals(Cell));
             Destroy(item.gameObject);
             CellGrid.Instance.Items.Remove(item);
+            Cell.Item = "None";
             // Adds Pickup charges, clamped to Max. For example, 2 + 1 with Max 3 gives 3, and 3 +
             // 1 stays 3.
             FindAbility(item.ItemType).Amount = Mathf.Clamp(FindAbility(item.ItemType).Amount + FindAbility(item.ItemType).Pickup, 0, FindAbility(item.ItemType).Max);

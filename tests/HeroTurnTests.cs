@@ -79,6 +79,7 @@ public class HeroTurnTests : Play
         Run("click 3 1");
         Assert.Equal(3, Hero.jump.Amount);
         Assert.DoesNotContain(shoes, Grid.Items);
+        Assert.Contains("|3,1,None,None,", DataManager.GetString(DataManager.SaveData.world));
 
         Item more = PlaceItem("Shoes", 3, 2);
         Run("click 3 2");
