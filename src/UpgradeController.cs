@@ -119,16 +119,16 @@ public class UpgradeController : TransitionEffects
 			{
 				// Replace writes back into the label, so once the placeholder is gone a later call
 				// finds nothing to replace and the text stays as first filled.
-				Buttons[i].GetComponentInChildren<Text>().text = Buttons[i].GetComponentInChildren<Text>().text.Replace("<level>", level.ToString());
+				Buttons[i].GetComponentInChildren<Text>(true).text = Buttons[i].GetComponentInChildren<Text>(true).text.Replace("<level>", level.ToString());
 			}
 			else
 			{
-				Buttons[i].GetComponentInChildren<Text>().text = Buttons[i].GetComponentInChildren<Text>().text.Replace("<level>", string.Empty);
+				Buttons[i].GetComponentInChildren<Text>(true).text = Buttons[i].GetComponentInChildren<Text>(true).text.Replace("<level>", string.Empty);
 			}
 			// Target value shown is the base value plus uses plus one, e.g. UpgradeValue 3 with
 			// Used 1 gives 5.
 			int upgrade = Buttons[i].GetComponent<Upgrades>().UpgradeValue + Buttons[i].GetComponent<Upgrades>().Used + 1;
-			Buttons[i].GetComponentInChildren<Text>().text = Buttons[i].GetComponentInChildren<Text>().text.Replace("<upgrade>", upgrade.ToString());
+			Buttons[i].GetComponentInChildren<Text>(true).text = Buttons[i].GetComponentInChildren<Text>(true).text.Replace("<upgrade>", upgrade.ToString());
 		}
 
 		gameObject.SetActive(true);

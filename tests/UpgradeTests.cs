@@ -13,9 +13,11 @@ public class UpgradeTests : Play
     }
 
     [Fact]
-    public void TakingCapacityOnJumpRaisesItsMaximumAndUsesTheTile()
+    public void TakingCapacityOnJumpAfterAnExitRaisesItsMaximumAndUsesTheTile()
     {
         Open();
+        Cell tile = UpgradeController.Instance.cell;
+        Run("press Upgrades/Exit", "click " + tile.OffsetCoord.x + " " + tile.OffsetCoord.y);
 
         Run("press JumpButtons/Standard/Capacity");
 
