@@ -65,9 +65,9 @@ public class AchievementTests : Play
         Run("press PauseButton", "press MainMenuButton", "press Characters");
         Assert.Equal("CharacterSelecter", Scene);
 
-        Run("press The Mobster/SelectButton");
+        Run("press The Mobster/UnlockedHero/SelectButton");
         Assert.Equal(1, PlayerPrefs.GetInt("SelectedCharacter"));
-        Run("press The Explorer/SelectButton", "press Play");
+        Run("press The Explorer/UnlockedHero/SelectButton", "press Play");
 
         Assert.Equal(6, PlayerPrefs.GetInt("SelectedCharacter"));
         Assert.Contains("hero 3/3 Explorer", Run("show"));

@@ -28,7 +28,7 @@ namespace Example.Scenes
                 switcher.UnlockText = Text("UnlockText", card.transform, "第 " + (14 - 2 * n) + " 天解锁").gameObject;
                 switcher.UnlockText.SetActive(n > 1);
                 int character = n;
-                switcher.SelectButton = Button("SelectButton", card.transform, () => selector.Select(character)).gameObject;
+                switcher.SelectButton = Button("SelectButton", switcher.UnlockedHero.transform, () => selector.Select(character)).gameObject;
                 switcher.SelectedButton = Image("SelectedButton", card.transform, false).gameObject;
             }
         }

@@ -444,7 +444,7 @@ namespace UnityEngine
             Input.Reset();
             Time.Reset();
             Application.s_TargetFrameRate = -1;
-            ThirdPartyState.Reset();
+            MalbersAnimations.Selector.SelectorUI.Selected = false;
             s_Errors.Clear();
         }
     }

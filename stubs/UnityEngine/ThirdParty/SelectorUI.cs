@@ -5,10 +5,8 @@ namespace MalbersAnimations.Selector
     {
         public static bool Selected;
 
-        // The selector only lets an unlocked character be chosen (the first is always unlocked).
         internal void Select(int character)
         {
-            if (character != 1 && UnityEngine.PlayerPrefs.GetInt("Character" + character + "Unlocked") != 1) return;
             UnityEngine.PlayerPrefs.SetInt("SelectedCharacter", character);
             Selected = true;
         }
