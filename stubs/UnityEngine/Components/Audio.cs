@@ -1,6 +1,5 @@
-// Stand-in for Unity's AudioClip/AudioSource: holds values and records what was played, no sound.
+// Stand-in for Unity's AudioClip/AudioSource: holds values and whether a clip is playing, no sound.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -17,7 +16,6 @@ namespace UnityEngine
     {
         internal AudioClip m_Clip;
         [NonSerialized] internal bool m_Playing;
-        [NonSerialized] internal readonly List<AudioClip> m_Played = new List<AudioClip>();
 
         public AudioClip clip
         {
@@ -40,10 +38,7 @@ namespace UnityEngine
                 return;
             }
             m_Playing = true;
-            m_Played.Add(m_Clip);
         }
-
-        public void Play(ulong delay) => Play();
 
         public void Stop() => m_Playing = false;
     }

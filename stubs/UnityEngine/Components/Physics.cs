@@ -55,27 +55,21 @@ namespace UnityEngine
         public RigidbodyConstraints constraints { get => m_Constraints; set => m_Constraints = value; }
 
         // Forces are accepted and dropped: nothing moves here.
-        public void AddForce(Vector3 force) { }
         public void AddForce(Vector3 force, ForceMode mode) { }
-        public void AddForceAtPosition(Vector3 force, Vector3 position) { }
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) { }
 
         public bool IsSleeping() => m_Sleeping;
         public void WakeUp() => m_Sleeping = false;
     }
 
+    // Nothing collides here, so the game's collision handlers are never called.
     public class Collision
     {
-        readonly GameObject m_GameObject;
-
-        internal Collision(GameObject gameObject) { m_GameObject = gameObject; }
-
-        public GameObject gameObject => m_GameObject;
+        public GameObject gameObject => null;
     }
 
     public static class Physics
     {
-        public static void IgnoreCollision(Collider collider1, Collider collider2) { }
         public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore) { }
     }
 }

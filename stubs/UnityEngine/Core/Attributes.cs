@@ -10,8 +10,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
     public class TooltipAttribute : PropertyAttribute
     {
-        internal readonly string m_Tooltip;
-        public TooltipAttribute(string tooltip) { m_Tooltip = tooltip; }
+        public TooltipAttribute(string tooltip) { }
     }
 
     public sealed class SerializeField : Attribute
@@ -21,15 +20,13 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
     public sealed class RangeAttribute : PropertyAttribute
     {
-        internal readonly float m_Min, m_Max;
-        public RangeAttribute(float min, float max) { m_Min = min; m_Max = max; }
+        public RangeAttribute(float min, float max) { }
     }
 
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
     public class HeaderAttribute : PropertyAttribute
     {
-        internal readonly string m_Header;
-        public HeaderAttribute(string header) { m_Header = header; }
+        public HeaderAttribute(string header) { }
     }
 
     public sealed class HideInInspector : Attribute
@@ -39,9 +36,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
     public class SpaceAttribute : PropertyAttribute
     {
-        internal readonly float m_Height;
-        public SpaceAttribute() { m_Height = 8f; }
-        public SpaceAttribute(float height) { m_Height = height; }
+        public SpaceAttribute(float height) { }
     }
 
     public sealed class ExecuteInEditMode : Attribute

@@ -13,7 +13,7 @@ namespace UnityEngine
         const BindingFlags Declared = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         static readonly Assembly s_StandIn = typeof(Object).Assembly;
 
-        internal static Object Instantiate(Object original, Transform parent, bool hasParent, bool worldStays, bool hasPosRot, Vector3 position, Quaternion rotation)
+        internal static Object Instantiate(Object original, Transform parent, bool hasParent, bool hasPosRot, Vector3 position, Quaternion rotation)
         {
             if ((object)original == null || !original.IsAlive)
                 throw new ArgumentException("The Object you want to instantiate is null.");
@@ -38,18 +38,8 @@ namespace UnityEngine
             if (hasParent)
             {
                 rt.AttachTo(parent);
-                if (hasPosRot || worldStays)
-                {
-                    rt.position = hasPosRot ? position : wp;
-                    rt.rotation = hasPosRot ? rotation : wr;
-                    Vector3 ps = parent.lossyScale;
-                    rt.m_LocalScale = new Vector3(ps.x == 0f ? 0f : ws.x / ps.x, ps.y == 0f ? 0f : ws.y / ps.y, ps.z == 0f ? 0f : ws.z / ps.z);
-                }
-                else
-                {
-                    rt.m_LocalPosition = wp;
-                    rt.m_LocalRotation = wr;
-                }
+                rt.m_LocalPosition = wp;
+                rt.m_LocalRotation = wr;
             }
             else
             {

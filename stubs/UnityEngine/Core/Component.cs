@@ -15,8 +15,6 @@ namespace UnityEngine
         internal override bool IsAlive => !m_Destroyed && m_GameObject != null;
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-        public Component GetComponent(string type) => m_GameObject.GetComponent(type);
         public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
         public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => m_GameObject.FindInParent<T>();

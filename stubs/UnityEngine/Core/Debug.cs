@@ -8,8 +8,6 @@ namespace UnityEngine
         static string Text(object message) => message == null ? "Null" : message.ToString();
 
         public static void Log(object message) => Console.Error.WriteLine(Text(message));
-        public static void Log(object message, Object context) => Log(message);
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + Text(message));
-        public static void LogError(object message, Object context) => LogError(message);
     }
 }

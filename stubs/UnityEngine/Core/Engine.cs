@@ -8,12 +8,10 @@ namespace UnityEngine
 
     internal sealed class SceneData
     {
-        static int s_NextHandle;
         internal readonly List<GameObject> Roots = new List<GameObject>();
         internal readonly SceneKind Kind;
         internal readonly string Name;
         internal readonly int BuildIndex;
-        internal readonly int Handle = ++s_NextHandle;
 
         internal SceneData(SceneKind kind, string name, int buildIndex) { Kind = kind; Name = name; BuildIndex = buildIndex; }
     }

@@ -84,11 +84,11 @@ namespace UnityEngine
 
         public static void Broadcast(string message, params object[] args) => Engine.Broadcast(message, args);
 
-        public static RuntimePlatform Platform { get => Engine.s_Platform; set => Engine.s_Platform = value; }
+        public static RuntimePlatform Platform { set => Engine.s_Platform = value; }
 
         public static void Seed(int seed) => Random.Seed(seed);
 
-        public static string PrefsPath { get => PlayerPrefs.FilePath; set => PlayerPrefs.FilePath = value; }
+        public static string PrefsPath { set => PlayerPrefs.FilePath = value; }
 
         public static IReadOnlyList<Exception> Errors => Engine.s_Errors.AsReadOnly();
 

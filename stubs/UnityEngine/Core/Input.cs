@@ -1,5 +1,4 @@
 // Stand-in for Unity's Input: keys, mouse buttons and touches fed by the host; no rendering, physics or sound.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -46,30 +45,12 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) => s_Keys.Contains(key);
 
-        public static bool GetKeyDown(string name) => GetKeyDown(Parse(name));
-
         public static bool GetMouseButtonDown(int button) => button == 0 && s_MouseDown;
         public static bool GetMouseButtonUp(int button) => button == 0 && s_MouseUp;
 
         public static Touch[] touches => (Touch[])s_Touches.Clone();
 
         public static Touch GetTouch(int index) => s_Touches[index];
-
-        static KeyCode Parse(string name)
-        {
-            switch (name)
-            {
-                case "a": return KeyCode.A;
-                case "d": return KeyCode.D;
-                case "s": return KeyCode.S;
-                case "w": return KeyCode.W;
-                case "up": return KeyCode.UpArrow;
-                case "down": return KeyCode.DownArrow;
-                case "right": return KeyCode.RightArrow;
-                case "left": return KeyCode.LeftArrow;
-                default: throw new ArgumentException("Input Key named: " + name + " is unknown");
-            }
-        }
 
         internal static void BeginFrame()
         {

@@ -38,7 +38,7 @@ namespace UnityEngine
         // Sends a message; one declared as IEnumerator (Start, OnApplicationFocus, ...) runs as a coroutine.
         internal static void SendMaybeCoroutine(MonoBehaviour target, string name, object[] args = null)
         {
-            if (Send(target, name, args) is IEnumerator routine) Scheduler.Start(target, routine, null);
+            if (Send(target, name, args) is IEnumerator routine) Scheduler.Start(target, routine);
         }
     }
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
     public static class Screen
     {
         public static int width => 1080;
-        internal static int height => 1920;
     }
 
     public static class SystemInfo

@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour Owner;
         internal IEnumerator Enumerator;
-        internal string MethodName;
         internal Coroutine Handle;
         internal Routine NestedParent;   // the routine that yielded this IEnumerator
         internal Routine Child;          // the nested IEnumerator this routine waits for
@@ -58,7 +57,7 @@ namespace UnityEngine
             s_Invokes.Clear();
         }
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) { Engine.LogError("StartCoroutine: routine is null"); return null; }
             if (!owner.IsAlive) return null;
@@ -67,7 +66,7 @@ namespace UnityEngine
                 Engine.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var r = new Routine { Owner = owner, Enumerator = routine, MethodName = methodName };
+            var r = new Routine { Owner = owner, Enumerator = routine };
             r.Handle = new Coroutine(r);
             s_Routines.Add(r);
             Step(r);
@@ -188,19 +187,6 @@ namespace UnityEngine
         {
             Routine r = routine?.m_Routine;
             if (r != null && !r.Done && r.Owner == owner) Kill(new List<Routine> { r });
-        }
-
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            if (routine == null) return;
-            var targets = s_Routines.FindAll(r => r.Owner == owner && r.Enumerator == routine);
-            if (targets.Count > 0) Kill(targets);
-        }
-
-        internal static void Stop(MonoBehaviour owner, string methodName)
-        {
-            var targets = s_Routines.FindAll(r => r.Owner == owner && r.MethodName != null && r.MethodName == methodName);
-            if (targets.Count > 0) Kill(targets);
         }
 
         // Step 5 of the frame: null/other waits from an earlier frame, due WaitForSeconds (not while timeScale is 0).

@@ -5,12 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        World = 0,
-        Self = 1
-    }
-
     public class Transform : Component, IEnumerable
     {
         [NonSerialized] internal Vector3 m_LocalPosition;
@@ -173,37 +167,10 @@ namespace UnityEngine
             public void Reset() => m_Index = -1;
         }
 
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
+        // In the object's own space, as Unity's default.
+        public void Translate(Vector3 translation) => position += Quaternion.Rotate(rotation, translation);
 
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            if (relativeTo == Space.World) position += translation;
-            else position += Quaternion.Rotate(rotation, translation);
-        }
-
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
-        public void Translate(float x, float y, float z, Space relativeTo) => Translate(new Vector3(x, y, z), relativeTo);
-
-        public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
-
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) localRotation = Quaternion.Mul(m_LocalRotation, q);
-            else rotation = Quaternion.Mul(q, rotation);
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) => Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-
-        public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
-
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            if (relativeTo == Space.Self) localRotation = Quaternion.Mul(m_LocalRotation, q);
-            else rotation = Quaternion.Mul(q, rotation);
-        }
+        public void Rotate(float xAngle, float yAngle, float zAngle) => localRotation = Quaternion.Mul(m_LocalRotation, Quaternion.Euler(new Vector3(xAngle, yAngle, zAngle)));
     }
 
     public sealed class RectTransform : Transform

@@ -1,36 +1,18 @@
 // Stand-in for Unity's EventSystems interfaces and event data (types only); no rendering, physics or sound.
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler
-    {
-    }
-
-    public interface IPointerEnterHandler : IEventSystemHandler
+    public interface IPointerEnterHandler
     {
         void OnPointerEnter(PointerEventData eventData);
     }
 
-    public interface IPointerExitHandler : IEventSystemHandler
+    public interface IPointerExitHandler
     {
         void OnPointerExit(PointerEventData eventData);
     }
 
-    public abstract class AbstractEventData
-    {
-        internal AbstractEventData() { }
-    }
-
-    public class BaseEventData : AbstractEventData
-    {
-        internal BaseEventData() { }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        internal PointerEventData() { }
-    }
-
-    public abstract class UIBehaviour : MonoBehaviour
+    // Nothing sends pointer events here, so none is ever made.
+    public class PointerEventData
     {
     }
 }

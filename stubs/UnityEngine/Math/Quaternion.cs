@@ -41,14 +41,6 @@ namespace UnityEngine
             return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
         }
 
-        internal static Quaternion AngleAxis(float angle, Vector3 axis)
-        {
-            Vector3 n = Vector3.Normalize(axis);
-            if (n.sqrMagnitude == 0f) return identity;
-            double h = angle * Math.PI / 360.0, s = Math.Sin(h);
-            return new Quaternion((float)(n.x * s), (float)(n.y * s), (float)(n.z * s), (float)Math.Cos(h));
-        }
-
         internal static Vector3 Rotate(Quaternion q, Vector3 v)
         {
             // v' = v + 2w(u x v) + 2u x (u x v)

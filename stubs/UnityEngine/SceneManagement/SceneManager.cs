@@ -12,20 +12,12 @@ namespace UnityEngine.SceneManagement
         public int buildIndex => m_BuildIndex;
     }
 
-    public enum LoadSceneMode
-    {
-        Single = 0,
-        Additive = 1
-    }
-
     public static class SceneManager
     {
         public static Scene GetActiveScene() => new Scene(Engine.s_Active.Name, Engine.s_Active.BuildIndex);
 
-        public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
-
-        // Additive is not modelled: every load replaces the active scene.
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
+        // Every load replaces the active scene.
+        public static void LoadScene(string sceneName)
         {
             int index = Engine.SceneIndex(sceneName);
             if (index < 0)
@@ -36,9 +28,7 @@ namespace UnityEngine.SceneManagement
             Engine.s_PendingLoad = index;
         }
 
-        public static void LoadScene(int sceneBuildIndex) => LoadScene(sceneBuildIndex, LoadSceneMode.Single);
-
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
+        public static void LoadScene(int sceneBuildIndex)
         {
             if (sceneBuildIndex < 0 || sceneBuildIndex >= Engine.s_SceneList.Count)
             {

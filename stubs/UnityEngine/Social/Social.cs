@@ -4,13 +4,7 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
 {
-    public interface IUserProfile
-    {
-        string userName { get; }
-        string id { get; }
-    }
-
-    public interface ILocalUser : IUserProfile
+    public interface ILocalUser
     {
         void Authenticate(Action<bool> callback);
         bool authenticated { get; }
@@ -18,16 +12,12 @@ namespace UnityEngine.SocialPlatforms
 
     public interface IAchievement
     {
-        void ReportProgress(Action<bool> callback);
-        string id { get; set; }
+        string id { get; }
         double percentCompleted { get; set; }
-        bool completed { get; }
     }
 
     internal sealed class OfflineLocalUser : ILocalUser
     {
-        public string userName => "";
-        public string id => "";
         public bool authenticated => false;
         public void Authenticate(Action<bool> callback) => callback?.Invoke(false);
     }

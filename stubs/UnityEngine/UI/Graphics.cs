@@ -1,20 +1,15 @@
-// Stand-in for Unity UI graphics (Graphic, MaskableGraphic, Image, Text): values only, no rendering.
-using UnityEngine.EventSystems;
+// Stand-in for Unity UI graphics (Graphic, Image, Text): values only, no rendering.
 
 namespace UnityEngine.UI
 {
-    public abstract class Graphic : UIBehaviour
+    public abstract class Graphic : MonoBehaviour
     {
         internal Color m_Color = Color.white;
 
         public virtual Color color { get => m_Color; set => m_Color = value; }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         internal Sprite m_Sprite;
 
@@ -23,7 +18,7 @@ namespace UnityEngine.UI
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         internal string m_Text = "";
         internal float m_LineSpacing = 1f;

@@ -1,7 +1,6 @@
 // Stand-in for Unity UI selectables (Selectable, Button, Slider, ColorBlock): values and click events, no rendering.
 using System;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
@@ -23,7 +22,7 @@ namespace UnityEngine.UI
         };
     }
 
-    public class Selectable : UIBehaviour
+    public class Selectable : MonoBehaviour
     {
         internal bool m_Interactable = true;
         internal ColorBlock m_Colors = ColorBlock.Default;
