@@ -52,8 +52,9 @@ class AStarPathfinding : IPathfinding
 
 		//here we don't have a valid path
 		var path = new List<T>();
-		// An unreachable destination never enters cameFrom, so the caller gets an empty list.
-		if (!cameFrom.ContainsKey(destinationNode))
+		// An unreachable destination never enters cameFrom, and the origin itself needs no step, so
+		// in both cases the caller gets an empty list.
+		if (!cameFrom.ContainsKey(destinationNode) || destinationNode.Equals(originNode))
 		{
 			return path;
 		}

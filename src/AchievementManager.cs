@@ -315,14 +315,12 @@ public class AchievementManager : MonoBehaviour {
 	}
 		
 	public void ReachWithoutKillingColor(){
-		if (CellGrid.Instance.GameMode == CellGrid.GameModes.Quick) {
+		if (CellGrid.Instance.GameMode == CellGrid.GameModes.Main) {
 			// Checks for an exact level match, so the level must equal the configured value when
 			// this runs at level end.
 			if (DataManager.GetCurrentLevel () == ReachWithoutKillingYellow) {
-				// The flag is stored as a string and read with bool.Parse, which throws on
-				// anything other than "True" or "False". The reset must therefore run before this
-				// check can be reached.
-				if (!bool.Parse (DataManager.GetString (Trackers.noyellow))) {
+				// Only "True" marks a killed colour; a flag that no run has reset yet reads empty.
+				if (DataManager.GetString (Trackers.noyellow) != "True") {
 					if (DoesNotHaveAchievement (DataManager.Achievements.NoYellow)) {
 						AddAchievement (DataManager.Achievements.NoYellow, "In Campaign mode, reach level " + ReachWithoutKillingYellow + " without killing any yellow enemies");
 						Social.ReportProgress ("YOUR_ACHIEVEMENT_ID_NO_YELLOW", 100, (bool success) => {
@@ -332,7 +330,7 @@ public class AchievementManager : MonoBehaviour {
 				}
 			}
 			if (DataManager.GetCurrentLevel () == ReachWithoutKillingBlue) {
-				if (!bool.Parse (DataManager.GetString (Trackers.noblue))) {
+				if (DataManager.GetString (Trackers.noblue) != "True") {
 					if (DoesNotHaveAchievement (DataManager.Achievements.NoBlue)) {
 						AddAchievement (DataManager.Achievements.NoBlue, "In Campaign mode, reach level " + ReachWithoutKillingBlue + " without killing any blue enemies");
 						Social.ReportProgress ("YOUR_ACHIEVEMENT_ID_NO_BLUE", 100, (bool success) => {
@@ -342,7 +340,7 @@ public class AchievementManager : MonoBehaviour {
 				}
 			}
 			if (DataManager.GetCurrentLevel () == ReachWithoutKillingOrange) {
-				if (!bool.Parse (DataManager.GetString (Trackers.noorange))) {
+				if (DataManager.GetString (Trackers.noorange) != "True") {
 					if (DoesNotHaveAchievement (DataManager.Achievements.NoOrange)) {
 						AddAchievement (DataManager.Achievements.NoOrange, "In Campaign mode, reach level " + ReachWithoutKillingOrange + " without killing any orange enemies");
 						Social.ReportProgress ("YOUR_ACHIEVEMENT_ID_NO_ORANGE", 100, (bool success) => {
@@ -352,7 +350,7 @@ public class AchievementManager : MonoBehaviour {
 				}
 			}
 			if (DataManager.GetCurrentLevel () == ReachWithoutKillingRed) {
-				if (!bool.Parse (DataManager.GetString (Trackers.nored))) {
+				if (DataManager.GetString (Trackers.nored) != "True") {
 					if (DoesNotHaveAchievement (DataManager.Achievements.NoRed)) {
 						AddAchievement (DataManager.Achievements.NoRed, "In Campaign mode, reach level " + ReachWithoutKillingRed + " without killing any red enemies");
 						Social.ReportProgress ("YOUR_ACHIEVEMENT_ID_NO_RED", 100, (bool success) => {

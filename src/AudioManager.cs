@@ -104,8 +104,8 @@ public class AudioManager : MonoBehaviour
         }
 
         // The coroutines started above are stopped here again when the saved audio setting is
-        // false.
-        if (!bool.Parse(DataManager.GetString(DataManager.Settings.audio)))
+        // false or not saved yet.
+        if (string.IsNullOrEmpty(DataManager.GetString(DataManager.Settings.audio)) || !bool.Parse(DataManager.GetString(DataManager.Settings.audio)))
         {
             StopAllSounds();
         }
@@ -121,7 +121,7 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     public static IEnumerator PlaySound(AudioSource target, AudioClip sound, float startIn = 0)
     {
-        if (bool.Parse(DataManager.GetString(DataManager.Settings.audio)))
+        if (!string.IsNullOrEmpty(DataManager.GetString(DataManager.Settings.audio)) && bool.Parse(DataManager.GetString(DataManager.Settings.audio)))
         {
             yield return new WaitForSeconds(startIn);
             // The source is tracked so StopAllSounds can silence it, and untracked once the clip's
@@ -166,8 +166,8 @@ public class AudioManager : MonoBehaviour
                         target.Play();
                         yield return new WaitForSeconds(sounds[indexes[i]].length);
                     }
-                } while (loop);
-                // This is reached only when loop is false, after a single pass.
+                } while (loop && sounds.Count > 0);
+                // This is reached only when loop is false, after a single pass, or with no clips.
                 ActiveAudioSources.Remove(target);
             }
         }
@@ -199,7 +199,7 @@ public class AudioManager : MonoBehaviour
                         target.Play();
                         yield return new WaitForSeconds(sounds[indexes[i]].length);
                     }
-                } while (loop);
+                } while (loop && sounds.Count > 0);
                 ActiveAudioSources.Remove(target);
             }
         }

@@ -1073,11 +1073,11 @@ public class ButtonFunctions : MonoBehaviour
     }
 
     /// <summary>
-    /// Like Retry, but the tutorial is not handled. In Main mode, MyHero.dontJump is cleared only
-    /// inside the Main block.
+    /// Like Retry, but the tutorial is not handled.
     /// </summary>
     public void StartNewGame()
     {
+        MyHero.dontJump = false;
         AchievementManager.upgradeUsed = false;
         MySquare.dontHighlight = false;
 
@@ -1092,7 +1092,6 @@ public class ButtonFunctions : MonoBehaviour
         {
             PlayerPrefs.SetInt("AchievementCounter", 0);
             PlayerPrefs.SetInt("LandCounter", 0);
-            MyHero.dontJump = false;
             PlayerPrefs.SetInt("Rolling", 0);
             SceneManager.LoadScene(SceneChecker.Instance.M_Variants[0]);
             AchievementManager.ConsecutiveKills_M = 0;

@@ -142,8 +142,8 @@ public class CameraController : MonoBehaviour
             // the goal at t = 1.
             Vector3 targetPosition = CamBirdsEyePos + CalculateOffset() - initialPos;
             Vector3 targetRotation = ShortestRotation(initialRot, CamBirdsEyeRot);
-            // The last frame can have elapsedTime just below duration, so the pose may stop a
-            // fraction short of the goal rather than snap exactly onto it.
+            // The last frame can have elapsedTime just below duration, so the pose is set onto
+            // the goal after the loop.
             while (elapsedTime <= duration)
             {
                 current.localPosition = initialPos + (elapsedTime / duration) * targetPosition;
@@ -151,6 +151,8 @@ public class CameraController : MonoBehaviour
                 elapsedTime += Time.deltaTime;
                 yield return null;
             }
+            current.localPosition = initialPos + targetPosition;
+            current.eulerAngles = initialRot + targetRotation;
             CamMode = CameraMode.BirdsEye;
             yield break; //go out of corutine when the duration time has passed
         }
@@ -164,6 +166,8 @@ public class CameraController : MonoBehaviour
             elapsedTime += Time.deltaTime;
             yield return null;
         }
+        current.localPosition = initialPos + targetPosition2;
+        current.eulerAngles = initialRot + targetRotation2;
         CamMode = CameraMode.TopDown;
         yield break;
     }

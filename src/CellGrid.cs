@@ -311,7 +311,7 @@ public class CellGrid : MonoBehaviour {
                 rotating = true;
             }
         }
-        return rotating;
+        return !rotating;
     }
 
     private bool SavingDone()

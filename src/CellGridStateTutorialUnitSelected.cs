@@ -22,9 +22,9 @@ public class CellGridStateTutorialUnitSelected : CellGridState
     }
 
     public override void OnUnitClicked(Unit unit) {
-		// While the tutorial is waiting, for example during hints or animations, clicks are
-		// ignored.
-		if(TutorialManager.Instance.Wait)return; 
+		// While the tutorial is waiting, for example during hints or animations, or has no target
+		// yet, clicks are ignored.
+		if(TutorialManager.Instance.Wait || TutorialManager.Instance.NextCell==null)return; 
 		int step=TutorialManager.Instance.Step;
 		switch(step)
 		{

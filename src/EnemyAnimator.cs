@@ -92,11 +92,11 @@ public class EnemyAnimator : UnitAnimator {
             angle += Time.deltaTime;
             yield return null;
         }
-        // Snaps every enemy to the exact final angle, undoing the 360 shift.
+        // Snaps every enemy with a target to the exact final angle, undoing the 360 shift.
         for (int i = 0; i < enemies.Count; i++) {
             if (SecondForOneEnemy[i]) {
                 enemies[i].Animator.MoveDirection.transform.rotation = Quaternion.Euler(0,0,RotationToDegrees[i] - 360);
-            } else {
+            } else if (targetCells[i] != null) {
                 enemies[i].Animator.MoveDirection.transform.rotation = Quaternion.Euler(0,0,RotationToDegrees[i]);
             }
             enemies[i].Animator.MoveDirection.Rotating = false;

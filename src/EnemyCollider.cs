@@ -18,14 +18,15 @@ public class EnemyCollider : MonoBehaviour
     void Update()
     {
         // If both flags are set together, the collider ends disabled.
+        // The flags are shared, so the first enemy to see one switches every enemy's collider.
         if (enableCol)
         {
-            col.enabled = true;
+            foreach (EnemyCollider e in FindObjectsOfType<EnemyCollider>()) e.GetComponent<Collider>().enabled = true;
             enableCol = false;
         }
         if (disableCol)
         {
-            col.enabled = false;
+            foreach (EnemyCollider e in FindObjectsOfType<EnemyCollider>()) e.GetComponent<Collider>().enabled = false;
             disableCol = false;
         }
     }

@@ -10,6 +10,7 @@ public class ExampleCanvasController : MonoBehaviour
     {
         // Resets on each scene start, so the first toggle always shows the particles.
         particlesPlaying = false;
+        PlayStopToggleButton.onClick.AddListener(ToggleParticles);
     }
         /// <summary>
         /// Keeps the overlay state and DisableParticles' shared flag in step.

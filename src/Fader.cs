@@ -39,8 +39,7 @@ public class Fader : MonoBehaviour
 
     IEnumerator FadeIn()
     {
-        // The loop exits before alpha reaches 1, so the final alpha stays just under full, e.g.
-        // 0.93 at a 60 fps frame step.
+        // The loop exits before alpha reaches 1, so full alpha is set after it.
         for (float elapsedTime = 0; elapsedTime < fadeTimer; elapsedTime += Time.deltaTime)
         {
 
@@ -50,6 +49,7 @@ public class Fader : MonoBehaviour
             sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, alpha);
             yield return null;
         }
+        sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, 1f);
         yield break;
         }
     }

@@ -3,9 +3,9 @@ using UnityEngine;
 public class Fire : MonoBehaviour
 {
     /// <summary>
-    /// Shared by every Fire instance, and each instance advances it every frame.
+    /// Each Fire instance advances its own pulse every frame.
     /// </summary>
-    private static float t = 0f;
+    private float t = 0f;
 
     public float minimum = .015f;    // A local minimum that this object will scale by.
     public float maximum = .016f;    // The starting local scale of this object.

@@ -62,6 +62,7 @@ public class GameCenter : MonoBehaviour
     {
         Social.localUser.Authenticate(delegate (bool success)
         {
+            ProcessAuthentication(success);
         });
     }
 

@@ -48,5 +48,6 @@ public class ImageFader : MonoBehaviour
             sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, x);
             yield return null;
         }
+        sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, 1);
     }
 }

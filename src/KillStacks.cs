@@ -45,7 +45,7 @@ public class KillStacks : MonoBehaviour {
                 xPos = ((transform.childCount - 1) % Size) * SlotDistance;
                 // Integer division gives the row number, e.g. Size 4, slot 6: column 2, row 1, at
                 // (2, -1) * SlotDistance.
-                yPos = -(((transform.childCount - 1) % Size) - (transform.childCount - 1)) / Size * SlotDistance;
+                yPos = (((transform.childCount - 1) % Size) - (transform.childCount - 1)) / Size * SlotDistance;
                 break;
             case StackDirection.Vertical:
                 xPos = (((transform.childCount - 1) % Size) - (transform.childCount - 1)) / Size * SlotDistance;

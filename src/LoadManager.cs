@@ -301,7 +301,7 @@ public class LoadManager : MonoBehaviour
         var stack = transform.GetComponent<KillStacks>();
         // Names come from _unitPrefabs, so every killed enemy's prefab must be in that list.
         var units = DataManager.GetString(DataManager.SaveData.enemiesKilled).Split('|').ToList();
-        GameObject.Find("KilledEnemies").gameObject.GetComponent<KillStacks>().KillCount = units.Count();
+        GameObject.Find("KilledEnemies").gameObject.GetComponent<KillStacks>().KillCount = units.Count(u => u.Length > 0);
 
         if (!units.Count.Equals(1) || !string.IsNullOrEmpty(units[0]))
             for (var index = 0; index < units.Count(); index++)
@@ -315,12 +315,12 @@ public class LoadManager : MonoBehaviour
                 float y = 0;
                 // Slots fill in lines of stack.Size. (index % Size - index) / Size equals minus
                 // the line number. For example, with Size 4, SlotDistance 1 and index 5, a
-                // horizontal stack gives x = 1 and y = 1.
+                // horizontal stack gives x = 1 and y = -1, as KillStacks places it.
                 switch (stack.Direction)
                 {
                     case KillStacks.StackDirection.Horizontal:
                         x = index % stack.Size * stack.SlotDistance;
-                        y = -(index % stack.Size - index) / stack.Size * stack.SlotDistance;
+                        y = (index % stack.Size - index) / stack.Size * stack.SlotDistance;
                         break;
                     case KillStacks.StackDirection.Vertical:
                         x = (index % stack.Size - index) / stack.Size * stack.SlotDistance;
@@ -343,7 +343,7 @@ public class LoadManager : MonoBehaviour
         var transform = GameObject.Find("DestroyedShields").transform;
         var stack = transform.GetComponent<KillStacks>();
         var destroyedshields = DataManager.GetString(DataManager.SaveData.shieldsDestroyed).Split('|');
-        GameObject.Find("DestroyedShields").gameObject.GetComponent<KillStacks>().KillCount = destroyedshields.Count();
+        GameObject.Find("DestroyedShields").gameObject.GetComponent<KillStacks>().KillCount = destroyedshields.Count(s => s.Length > 0);
 
         if (!destroyedshields.Length.Equals(1) || !string.IsNullOrEmpty(destroyedshields[0]))
             for (var index = 0; index < destroyedshields.Count(); index++)
@@ -405,7 +405,7 @@ public class LoadManager : MonoBehaviour
                     // Items are parented under ItemParent, not the cell, so their position is set
                     // in world space.
                     item.transform.SetParent(ItemParent);
-                    if (data[4].Equals(0) && data[5].Equals(0))
+                    if (data[4].Equals("0") && data[5].Equals("0"))
                         item.transform.position = go.transform.position + Vector3.zero;
                     else
                         item.transform.position = new Vector2(float.Parse(data[4]), float.Parse(data[5]));

@@ -6,7 +6,8 @@ using System.Collections;
 public class MoveArrow : MonoBehaviour {
 
 	/// <summary>
-	/// Static, so it is shared by every arrow; each Start resets it to false.
+	/// Static, so it is shared by every arrow; each Start resets it to false, and the arrow fades in
+	/// once a tutorial step sets it.
 	/// </summary>
 	public static bool showArrow;
 	private Image sprite;
@@ -31,6 +32,7 @@ public class MoveArrow : MonoBehaviour {
 	}
 
 	IEnumerator Wait() {
+		yield return new WaitUntil(() => showArrow);
 		if(showArrow) {
 			yield return new WaitForSeconds(3.0f);
 			StartCoroutine(FadeIn());
@@ -47,6 +49,7 @@ public class MoveArrow : MonoBehaviour {
 			timer += Time.deltaTime;
 			yield return null;
 		}
+		sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, 1);
 	}
 
 }

@@ -407,6 +407,7 @@ public class MoveMarker : MonoBehaviour
             t += Time.deltaTime;
             yield return null;
         }
+        Marker.transform.position = endPos;
     }
 
     /// <summary>

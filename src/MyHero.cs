@@ -1103,7 +1103,7 @@ public class MyHero : Unit
 
     public Ability FindAbility2(string name)
     {
-        return _abilities.Find(a => a.Equals(name));
+        return _abilities.Find(a => a.Name.Equals(name));
     }
 
     /// <summary>

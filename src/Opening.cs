@@ -50,7 +50,7 @@ IEnumerator Scale(float time){
 
     do{
         sprite.transform.localScale = Vector3.Lerp(originalScale, endVal, currentTime/time);
-        currentTime += Time.deltaTime;
+        currentTime += fadeTimer;
         yield return new WaitForSeconds(fadeTimer);
     } while(currentTime <= 2);
 

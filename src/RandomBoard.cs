@@ -7,9 +7,9 @@ public GameObject[] allChildren;
 
 /// <summary>
 /// Static, so the previous pick survives scene reloads and the same board is rerolled unless it is
-/// the only one.
+/// the only one. It starts at no board, so any board can come first.
 /// </summary>
-static int lastLevel;
+static int lastLevel = -1;
 int rdm;
 
 // Use this for initialization

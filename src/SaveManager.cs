@@ -216,6 +216,9 @@ public class SaveManager : MonoBehaviour
             {
                 itemPos = item.prePos.x + "," + item.prePos.y;
             }
+            // The destination's entry holds the position of its own item, if it has one.
+            Item destinationItem = CellGrid.Instance.Items.Find(i => i.Cell.OffsetCoord.Equals(unit.Cell.OffsetCoord));
+            string destinationPos = destinationItem != null ? destinationItem.prePos.x + "," + destinationItem.prePos.y : 0 + "," + 0;
 
             // Patching works by exact text match: the search string must rebuild the saved tile
             // entry field for field, in SaveWorld's order. If any field differs from what was
@@ -238,13 +241,13 @@ public class SaveManager : MonoBehaviour
             // taken. A cell that was already "True" is rewritten to the same text.
             sWnew = sWnew.Replace(
                 unit.Cell.OffsetCoord.x + "," + unit.Cell.OffsetCoord.y + "," +
-                unit.Cell.Decoration + "," + unit.Cell.Item + "," + itemPos + "," +
+                unit.Cell.Decoration + "," + unit.Cell.Item + "," + destinationPos + "," +
                 unit.Cell.Obstacle + "," +
                 DataManager.ToUpperFirstLetter(unit.Cell.IsTaken.ToString()) + "," +
                 DataManager.ToUpperFirstLetter(unit.Cell.IsExit.ToString()) + "," +
                 DataManager.ToUpperFirstLetter(unit.Cell.IsUpgrade.ToString()),
                 unit.Cell.OffsetCoord.x + "," + unit.Cell.OffsetCoord.y + "," +
-                unit.Cell.Decoration + "," + unit.Cell.Item + "," + itemPos + "," +
+                unit.Cell.Decoration + "," + unit.Cell.Item + "," + destinationPos + "," +
                 unit.Cell.Obstacle + "," +
                 "True," +
                 DataManager.ToUpperFirstLetter(unit.Cell.IsExit.ToString()) + "," +
@@ -256,13 +259,12 @@ public class SaveManager : MonoBehaviour
 
                 string o = DataManager.GetString(DataManager.EnemyData.offsetCoord);
 
-                // Contains and Replace act on the whole joined string, so every enemy entry
-                // holding this "x,y" pair is rewritten, and a pair like "1,2" also matches inside
-                // "11,23".
-                if (o.Contains(unit.CellPre.OffsetCoord.x + "," + unit.CellPre.OffsetCoord.y))
+                // The entries are matched whole, between their '|' separators, so a pair like
+                // "1,2" does not match inside "11,23".
+                if (("|" + o + "|").Contains("|" + unit.CellPre.OffsetCoord.x + "," + unit.CellPre.OffsetCoord.y + "|"))
                 {
-                    o = o.Replace(unit.CellPre.OffsetCoord.x + "," + unit.CellPre.OffsetCoord.y,
-                        unit.Cell.OffsetCoord.x + "," + unit.Cell.OffsetCoord.y);
+                    o = ("|" + o + "|").Replace("|" + unit.CellPre.OffsetCoord.x + "," + unit.CellPre.OffsetCoord.y + "|",
+                        "|" + unit.Cell.OffsetCoord.x + "," + unit.Cell.OffsetCoord.y + "|").Trim('|');
 
                     DataManager.SetValue(DataManager.EnemyData.offsetCoord, o);
 
@@ -272,10 +274,10 @@ public class SaveManager : MonoBehaviour
                 string p = DataManager.GetString(DataManager.EnemyData.position);
                 // Positions are matched as float text, so the old cell's position must format
                 // exactly as it did when SaveEnemies wrote it.
-                if (p.Contains(unit.CellPre.transform.position.x + "," + unit.CellPre.transform.position.y))
+                if (("|" + p + "|").Contains("|" + unit.CellPre.transform.position.x + "," + unit.CellPre.transform.position.y + "|"))
                 {
-                    p = p.Replace(unit.CellPre.transform.position.x + "," + unit.CellPre.transform.position.y,
-                        unit.Cell.transform.position.x + "," + unit.Cell.transform.position.y);
+                    p = ("|" + p + "|").Replace("|" + unit.CellPre.transform.position.x + "," + unit.CellPre.transform.position.y + "|",
+                        "|" + unit.Cell.transform.position.x + "," + unit.Cell.transform.position.y + "|").Trim('|');
                     DataManager.SetValue(DataManager.EnemyData.position, p);
                     Debug.Log(unit.name + " Positions: " + p);
                 }
@@ -297,16 +299,15 @@ public class SaveManager : MonoBehaviour
             for (int j = 0; j < CellGrid.Instance.Items.Count; j++)
             {
                 Item item = CellGrid.Instance.Items[j];
-                // Unlike the search strings above, this one uses item.prePos as a whole rather
-                // than its x and y, and its replacement has no comma between postPos and Obstacle.
+                // The item's old position is swapped for the one it was pushed to.
                 sWnew = sWnew.Replace(item.Cell.OffsetCoord.x + "," + item.Cell.OffsetCoord.y + "," +
-                                      item.Cell.Decoration + "," + item.Cell.Item + "," + item.prePos + "," +
+                                      item.Cell.Decoration + "," + item.Cell.Item + "," + item.prePos.x + "," + item.prePos.y + "," +
                                       item.Cell.Obstacle + "," +
                                       DataManager.ToUpperFirstLetter(item.Cell.IsTaken.ToString()) + "," +
                                       DataManager.ToUpperFirstLetter(item.Cell.IsExit.ToString()) + "," +
                                       DataManager.ToUpperFirstLetter(item.Cell.IsUpgrade.ToString()),
                     item.Cell.OffsetCoord.x + "," + item.Cell.OffsetCoord.y + "," +
-                    item.Cell.Decoration + "," + item.Cell.Item + "," + item.postPos +
+                    item.Cell.Decoration + "," + item.Cell.Item + "," + item.postPos.x + "," + item.postPos.y + "," +
                     item.Cell.Obstacle + "," +
                     DataManager.ToUpperFirstLetter(item.Cell.IsTaken.ToString()) + "," +
                     DataManager.ToUpperFirstLetter(item.Cell.IsExit.ToString()) + "," +
@@ -360,7 +361,7 @@ public class SaveManager : MonoBehaviour
                 unit.Cell.OffsetCoord.x + "," + unit.Cell.OffsetCoord.y + "," +
                 unit.Cell.Decoration + "," + unit.Cell.Item + "," + itemPos + "," +
                 unit.Cell.Obstacle + "," + "False" + "," +
-                DataManager.ToUpperFirstLetter(unit.CellPre.IsExit.ToString()) + "," +
+                DataManager.ToUpperFirstLetter(unit.Cell.IsExit.ToString()) + "," +
                 DataManager.ToUpperFirstLetter(unit.Cell.IsUpgrade.ToString()));
 
             sWnew = sWnew.Replace(unit.Cell.OffsetCoord.x + "," + unit.Cell.OffsetCoord.y + "," +
@@ -388,13 +389,13 @@ public class SaveManager : MonoBehaviour
             {
                 Item item = CellGrid.Instance.Items[j];
                 sWnew = sWnew.Replace(item.Cell.OffsetCoord.x + "," + item.Cell.OffsetCoord.y + "," +
-                                      item.Cell.Decoration + "," + item.Cell.Item + "," + item.prePos + "," +
+                                      item.Cell.Decoration + "," + item.Cell.Item + "," + item.prePos.x + "," + item.prePos.y + "," +
                                       item.Cell.Obstacle + "," +
                                       DataManager.ToUpperFirstLetter(item.Cell.IsTaken.ToString()) + "," +
                                       DataManager.ToUpperFirstLetter(item.Cell.IsExit.ToString()) + "," +
                                       DataManager.ToUpperFirstLetter(item.Cell.IsUpgrade.ToString()),
                     item.Cell.OffsetCoord.x + "," + item.Cell.OffsetCoord.y + "," +
-                    item.Cell.Decoration + "," + item.Cell.Item + "," + item.postPos +
+                    item.Cell.Decoration + "," + item.Cell.Item + "," + item.postPos.x + "," + item.postPos.y + "," +
                     item.Cell.Obstacle + "," +
                     DataManager.ToUpperFirstLetter(item.Cell.IsTaken.ToString()) + "," +
                     DataManager.ToUpperFirstLetter(item.Cell.IsExit.ToString()) + "," +

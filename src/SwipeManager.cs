@@ -47,6 +47,7 @@ public class SwipeManager : MonoBehaviour
 			if(PlatformCheck.Instance.CurrentPlatform.Equals(PlatformCheck.Platform.Touch)
 			   && CellGrid.Instance.Hero.State.Equals(MyHero.States.Move)
 			   && !CellGrid.Instance.Hero.State.Equals(MyHero.States.Heal)
+			   && !string.IsNullOrEmpty(DataManager.GetString(DataManager.Settings.swipe))
 			   && bool.Parse(DataManager.GetString(DataManager.Settings.swipe))
 			   && !CellGrid.Instance.Hero.isMoving)
 			{

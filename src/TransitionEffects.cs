@@ -651,9 +651,7 @@ public class TransitionEffects : MonoBehaviour
                 _levelText.color = Color.Lerp(_levelText.color, Color.white, speed * i);
 
                 progressText.color = Color.Lerp(progressText.color, new Color(progressText.color.r, progressText.color.g, progressText.color.b, 1), speed * i);
-                // This line lerps from progressText, not from achievementText, so achievementText
-                // takes on progressText's current colour.
-                achievementText.color = Color.Lerp(progressText.color, new Color(progressText.color.r, progressText.color.g, progressText.color.b, 1), speed * i);
+                achievementText.color = Color.Lerp(achievementText.color, new Color(achievementText.color.r, achievementText.color.g, achievementText.color.b, 1), speed * i);
 
 
                 // The marker appears only when a land of the current day has been played. When
@@ -815,7 +813,7 @@ public class TransitionEffects : MonoBehaviour
         float i = 0.0f;
         while (_darkener.color.a < alpha - 0.05f)
         {
-            _darkener.color = Color.Lerp(_darkener.color, Color.white, speed * i);
+            _darkener.color = Color.Lerp(_darkener.color, Color.black, speed * i);
             i += Time.deltaTime;
             yield return null;
         }

@@ -100,8 +100,7 @@ public class TutorialManager : MonoBehaviour
 		float timer = 0;
 		while(timer < fadeTimer)
 		{
-			// Alpha rises linearly from 0 to just under 1; with a 2 second fade, 0.5 s gives 0.25.
-			// When fadeTimer is 0 the loop never runs and the text keeps its previous alpha.
+			// Alpha rises linearly from 0 to 1; with a 2 second fade, 0.5 s gives 0.25.
 			float alpha = timer.Equals(0) ? 0 : timer / fadeTimer;
 			// The backing panel jumps straight to half opacity instead of fading with the text.
 			TopImage.color = new Color(TopImage.color.r, TopImage.color.g, TopImage.color.b, 0.5f);
@@ -109,6 +108,7 @@ public class TutorialManager : MonoBehaviour
 			timer += Time.deltaTime;
 			yield return null;
 		}
+		TopText.color = new Color(TopText.color.r, TopText.color.g, TopText.color.b, 1);
 	}
 	
 	public IEnumerator SetBottomText(string text, float fadeTimer)
@@ -124,6 +124,7 @@ public class TutorialManager : MonoBehaviour
 			timer += Time.deltaTime;
 			yield return null;
 		}
+		BottomText.color = new Color(BottomText.color.r, BottomText.color.g, BottomText.color.b, 1);
 	}
 	
 	public static void DisplayEnemyRange(Enemy enemy)

@@ -143,13 +143,14 @@ public class UpgradeController : TransitionEffects
 		// picks run, with 0 the loop is skipped and only the restocks are shown.
 		for (int i = 0; i < Mathf.Clamp(Complete.Count, 0, 3); i++)
 		{
+			// Fewer picks are offered once no eligible button is left.
+			if (!Complete.Exists(b => !Buttons.Contains(b) && !b.GetComponent<Upgrades>().Used.Equals(b.GetComponent<Upgrades>().Max) && !(advancedUpgradeSelected && b.GetComponent<Upgrades>().advancedUpgrade)))
+				break;
 			Button randomUpgrade = Complete[Random.Range(0, Complete.Count)];
 			Upgrades upgrade = randomUpgrade.GetComponent<Upgrades>();
 
 			// Rerolls until the pick is not already listed, not maxed out (Used equals Max) and
-			// not a second advanced upgrade. Nothing bounds the retries, so if fewer eligible
-			// buttons remain in Complete than the loop still needs, this spins forever within the
-			// frame.
+			// not a second advanced upgrade.
 			while (Buttons.Contains(randomUpgrade) || upgrade.Used.Equals(upgrade.Max) || (advancedUpgradeSelected && upgrade.advancedUpgrade))
 			{
 				randomUpgrade = Complete[Random.Range(0, Complete.Count)];
@@ -162,10 +163,7 @@ public class UpgradeController : TransitionEffects
 			}
 
 			Buttons.Add(randomUpgrade);
-			// Buttons[i] here indexes from the start of the list, which holds the three restocks
-			// first, so the Used value is copied onto a restock button rather than onto the pick
-			// just added.
-			Buttons[i].GetComponent<Upgrades>().Used = randomUpgrade.GetComponent<Upgrades>().Used;
+			Buttons[Buttons.Count - 1].GetComponent<Upgrades>().Used = randomUpgrade.GetComponent<Upgrades>().Used;
 		}
 	}
 
@@ -177,21 +175,21 @@ public class UpgradeController : TransitionEffects
 
 		for (int i = 0; i < 2; i++)
 		{
+			// Fewer picks are offered once no eligible standard button is left.
+			if (!Complete.Exists(b => !Buttons.Contains(b) && !b.GetComponent<Upgrades>().Used.Equals(b.GetComponent<Upgrades>().Max) && !b.GetComponent<Upgrades>().advancedUpgrade))
+				break;
 			Button randomUpgrade = Complete[Random.Range(0, Complete.Count)];
 			Upgrades upgrade = randomUpgrade.GetComponent<Upgrades>();
 
 			// The forced pick is already in Buttons, and advanced upgrades are excluded outright,
-			// so the two extra picks are always standard upgrades. The reroll has no retry limit,
-			// so at least two eligible standard buttons must remain in Complete.
+			// so the two extra picks are always standard upgrades.
 			while (Buttons.Contains(randomUpgrade) || upgrade.Used.Equals(upgrade.Max) || upgrade.Equals(ForcedUpgrade) || upgrade.advancedUpgrade)
 			{
 				randomUpgrade = Complete[Random.Range(0, Complete.Count)];
 				upgrade = randomUpgrade.GetComponent<Upgrades>();
 			}
 			Buttons.Add(randomUpgrade);
-			// As in RandomUpgrades, Buttons[i] points into the restock entries at the front of the
-			// list, not at the button just added.
-			Buttons[i].GetComponent<Upgrades>().Used = randomUpgrade.GetComponent<Upgrades>().Used;
+			Buttons[Buttons.Count - 1].GetComponent<Upgrades>().Used = randomUpgrade.GetComponent<Upgrades>().Used;
 		}
 	}
 

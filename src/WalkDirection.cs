@@ -36,6 +36,8 @@ public class WalkDirection : MonoBehaviour {
 		// Atan2 of (self - target) points away from the target; adding 90 degrees gives the z
 		// angle the sprite uses to face it.
 		float zUsed = zd * Mathf.Rad2Deg + 90f;
+		// Brought into 0 to 360, the range of eulerAngles.z, so the two angles differ by less than 360.
+		if (zUsed < 0f) zUsed += 360f;
 		
 
 		float z3 = transform.eulerAngles.z;

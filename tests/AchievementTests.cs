@@ -26,7 +26,7 @@ public class AchievementTests : Play
     [Fact]
     public void ABumpThatKillsTwoStoresTripleAndOneThatKillsThreeStoresQuadra()
     {
-        Arrange((2, 1), (4, 1), (2, 2), (4, 2), (3, 3));
+        Arrange((2, 1), (4, 1), (2, 2), (4, 2), (3, 3), (2, 3));
 
         Run("click 3 1");
         Assert.Equal("Perform a double kill", DataManager.GetString(DataManager.Achievements.Triple));
@@ -35,6 +35,28 @@ public class AchievementTests : Play
         Run("click 3 2");
         Assert.Equal("Perform a triple kill", DataManager.GetString(DataManager.Achievements.Quadra));
         Assert.Equal(5, DataManager.GetInt(DataManager.SaveData.killCount));
+
+        // Five kills fill a row of the stack; the sixth starts the next row, below it.
+        Run("click 3 3");
+        Transform killed = GameObject.Find("KilledEnemies").transform;
+        Assert.Equal(6, killed.childCount);
+        Assert.Equal(-0.05f, killed.GetChild(0).localPosition.y, 3);
+        Run("press PauseButton", "press MainMenuButton", "press Play");
+        Assert.Equal(-0.05f, GameObject.Find("KilledEnemies").transform.GetChild(5).localPosition.y, 3);
+    }
+
+    [Fact]
+    public void ReachingTheLevelWithoutKillingAColourInTheCampaignEarnsItsAchievement()
+    {
+        PlayerPrefs.SetInt("MainDataManager+SaveDatalevel", 4);
+        Arrange();
+        Grid.Cells.Find(c => c.IsExit).IsExit = false;
+        Free(3, 1).IsExit = true;
+
+        Run("click 3 1");
+
+        Assert.Equal(5, DataManager.GetInt(DataManager.SaveData.level));
+        Assert.Equal("In Campaign mode, reach level 5 without killing any yellow enemies", DataManager.GetString(DataManager.Achievements.NoYellow));
     }
 
     [Fact]

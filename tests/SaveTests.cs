@@ -23,6 +23,8 @@ public class SaveTests : Play
 
         Assert.Equal(before, Snapshot());
         Assert.Contains("Jump 2/3", Run("show"));
+        Assert.Equal(0, GameObject.Find("KilledEnemies").GetComponent<KillStacks>().KillCount);
+        Assert.Equal(0, GameObject.Find("DestroyedShields").GetComponent<KillStacks>().KillCount);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class TutorialTests : Play
@@ -25,6 +26,8 @@ public class TutorialTests : Play
         Assert.Equal("Tutorial3", Scene);
         Run("click 3 1", "press RangeButton", "click 3 3", "click 3 2", "click 3 3");
         Assert.Equal(17, TutorialManager.Instance.Step);
+        Run("wait 4");
+        Assert.Equal(1, GameObject.Find("MoveArrow").GetComponent<Image>().color.a);
         Run("click 3 6");
 
         Assert.Equal("Main0", Scene);

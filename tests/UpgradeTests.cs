@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class UpgradeTests : Play
@@ -16,6 +17,7 @@ public class UpgradeTests : Play
     public void TakingCapacityOnJumpAfterAnExitRaisesItsMaximumAndUsesTheTile()
     {
         Open();
+        Assert.Equal(Color.black, GameObject.Find("Darkener").GetComponent<Image>().color);
         Cell tile = UpgradeController.Instance.cell;
         Run("press Upgrades/Exit", "click " + tile.OffsetCoord.x + " " + tile.OffsetCoord.y);
 
@@ -74,5 +76,35 @@ public class UpgradeTests : Play
         Open();
 
         Assert.Contains(UpgradeController.Instance.Buttons, b => b.transform.parent.name == "Advanced");
+    }
+
+    /// <summary>Every standard upgrade maxed but Jump's Capacity, taken once, and the given advanced ones unlocked.</summary>
+    void OpenWithOneStandardLeft(int level, params string[] unlocked)
+    {
+        PlayerPrefs.SetInt("MainDataManager+SaveDatalevel", level);
+        StartMain(5);
+        foreach (Upgrades u in Grid.Upgrades.Where(u => !u.advancedUpgrade && u.Method != Upgrades.Upgrade.Restock)) u.Used = u.Max;
+        Grid.UpgradesParent.Find("JumpButtons/Standard/Capacity").GetComponent<Upgrades>().Used = 1;
+        foreach (string path in unlocked) Grid.UpgradesParent.Find(path).GetComponent<Upgrades>().Unlocked = true;
+        Cell tile = Grid.Cells.Find(c => c.IsUpgrade);
+        Run("click " + tile.OffsetCoord.x + " " + tile.OffsetCoord.y);
+    }
+
+    [Fact]
+    public void AForcedAdvanceWithOneStandardUpgradeLeftOffersJustTheTwoAndLeavesTheRestocksUnused()
+    {
+        OpenWithOneStandardLeft(3);
+
+        Assert.Equal(5, UpgradeController.Instance.Buttons.Count);
+        Assert.All(UpgradeController.Instance.Restocks, b => Assert.Equal(0, b.GetComponent<Upgrades>().Used));
+    }
+
+    [Fact]
+    public void RandomPicksStopWhenOnlyASecondAdvancedUpgradeIsLeft()
+    {
+        OpenWithOneStandardLeft(4, "HealButtons/Advanced/CollectOne", "RangeButtons/Advanced/CollectOne");
+
+        Assert.Equal(5, UpgradeController.Instance.Buttons.Count);
+        Assert.All(UpgradeController.Instance.Restocks, b => Assert.Equal(0, b.GetComponent<Upgrades>().Used));
     }
 }
