@@ -61,12 +61,12 @@ class AStarPathfinding : IPathfinding
 
 		// The result runs backwards and leaves out the origin: for A to B to C it is [C, B].
 		path.Add(destinationNode);
-		var current2 = destinationNode;
-		while (!cameFrom[current2].Equals(originNode))
+		var pathNode = destinationNode;
+		while (!cameFrom[pathNode].Equals(originNode))
 		{
-			var cameFromCurrent = cameFrom[current2];
+			var cameFromCurrent = cameFrom[pathNode];
 			path.Add(cameFromCurrent);
-			current2 = cameFromCurrent;
+			pathNode = cameFromCurrent;
 		}
 
 		// return path without the origin node
@@ -75,6 +75,6 @@ class AStarPathfinding : IPathfinding
 
 	private int Heuristic<T>(T a, T b) where T: IGraphNode
 	{
-		return (a as IGraphNode).GetDistance(b);
+		return a.GetDistance(b);
 	}
 }

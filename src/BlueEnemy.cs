@@ -14,7 +14,6 @@ public class BlueEnemy: Enemy {
 	/// </summary>
 	public override List<Cell> RemoveObstaclesFrom(List<Cell> list, List<Cell> ignore) {
 		List<Cell> toRemove = new List<Cell>();
-		List<Cell> list2 = list;
 		// Each corner starts at full AttackRange and is pulled inward to the closest blocker found
 		// in its quadrant.
 		Vector2 upleft = new Vector2(-AttackRange, AttackRange) + Cell.OffsetCoord;
@@ -27,24 +26,24 @@ public class BlueEnemy: Enemy {
 				toRemove.Add(c);
 			}
 		}
-		foreach (Cell c2 in ignore) {
-			if (toRemove.Contains(c2)) {
-				toRemove.Remove(c2);
+		foreach (Cell ignored in ignore) {
+			if (toRemove.Contains(ignored)) {
+				toRemove.Remove(ignored);
 			}
 		}
-		foreach (Cell c3 in toRemove) {
-			upright = ((upright.x > c3.OffsetCoord.x && upright.y > c3.OffsetCoord.y && c3.OffsetCoord.x > Cell.OffsetCoord.x && c3.OffsetCoord.y > Cell.OffsetCoord.y) ?
-				c3.OffsetCoord : upright);
-			upleft = ((upleft.x < c3.OffsetCoord.x && upleft.y > c3.OffsetCoord.y && c3.OffsetCoord.x < Cell.OffsetCoord.x && c3.OffsetCoord.y > Cell.OffsetCoord.y) ?
-				c3.OffsetCoord : upleft);
-			downright = ((downright.x > c3.OffsetCoord.x && downright.y < c3.OffsetCoord.y && c3.OffsetCoord.x > Cell.OffsetCoord.x && c3.OffsetCoord.y < Cell.OffsetCoord.y) ?
-				c3.OffsetCoord : downright);
-			downleft = ((downleft.x < c3.OffsetCoord.x && downleft.y < c3.OffsetCoord.y && c3.OffsetCoord.x < Cell.OffsetCoord.x && c3.OffsetCoord.y < Cell.OffsetCoord.y)?
-				c3.OffsetCoord : downleft);
+		foreach (Cell blocker in toRemove) {
+			upright = ((upright.x > blocker.OffsetCoord.x && upright.y > blocker.OffsetCoord.y && blocker.OffsetCoord.x > Cell.OffsetCoord.x && blocker.OffsetCoord.y > Cell.OffsetCoord.y) ?
+				blocker.OffsetCoord : upright);
+			upleft = ((upleft.x < blocker.OffsetCoord.x && upleft.y > blocker.OffsetCoord.y && blocker.OffsetCoord.x < Cell.OffsetCoord.x && blocker.OffsetCoord.y > Cell.OffsetCoord.y) ?
+				blocker.OffsetCoord : upleft);
+			downright = ((downright.x > blocker.OffsetCoord.x && downright.y < blocker.OffsetCoord.y && blocker.OffsetCoord.x > Cell.OffsetCoord.x && blocker.OffsetCoord.y < Cell.OffsetCoord.y) ?
+				blocker.OffsetCoord : downright);
+			downleft = ((downleft.x < blocker.OffsetCoord.x && downleft.y < blocker.OffsetCoord.y && blocker.OffsetCoord.x < Cell.OffsetCoord.x && blocker.OffsetCoord.y < Cell.OffsetCoord.y)?
+				blocker.OffsetCoord : downleft);
 
 		}
 
-		return list2.FindAll(delegate(Cell cell) {
+		return list.FindAll(delegate(Cell cell) {
 			// Uses >= and <=, so the blocking cell itself stays in range, but nothing past it
 			// does. Cells on the same row or column as the enemy are always dropped.
 			return (upright.x >= cell.OffsetCoord.x && upright.y >= cell.OffsetCoord.y && cell.OffsetCoord.x > Cell.OffsetCoord.x && cell.OffsetCoord.y > Cell.OffsetCoord.y) ||

@@ -154,15 +154,15 @@ public class CellGrid : MonoBehaviour {
     {
         if (PlatformCheck.Instance.CurrentPlatform.Equals(PlatformCheck.Platform.Touch))
         {
-            Unit c = null;
+            Unit clickedUnit = null;
             if (Highlighted != null)
             {
                 Highlighted.CallCellClicked();
-                c = Units.Find(u => u.Cell.Equals(Highlighted));
+                clickedUnit = Units.Find(u => u.Cell.Equals(Highlighted));
             }
-            if (c != null)
+            if (clickedUnit != null)
             {
-                c.CallUnitClicked();
+                clickedUnit.CallUnitClicked();
             }
         }
         else
@@ -183,7 +183,6 @@ public class CellGrid : MonoBehaviour {
     void Start()
     {
         UpgradeController.SetUpgrades();
-        String sceneName = SceneManager.GetActiveScene().name;
         Booting = true;
         // A stored level of 0 means no progress has been saved yet, so play starts at level 1.
         if (DataManager.GetInt(DataManager.SaveData.level) == 0)
@@ -401,7 +400,6 @@ public class CellGrid : MonoBehaviour {
             PlayerPrefs.SetInt("AchievementCounter", 0);
             PlayerPrefs.SetInt("LandCounter", 0);
         }
-        string mode = GameMode.Equals(GameModes.Quick) ? "Quick" : String.Empty;
         CellGridState = new CellGridStateMenu(this, CellGridState);
         DataManager.Instance.GameEnded = true;
     }
@@ -514,8 +512,7 @@ public class CellGrid : MonoBehaviour {
     {
         CellGridState = new CellGridStateMenu(CellGrid.Instance, CellGridState);
         yield return StartCoroutine(_transition.LevelDarken(0.025f));
-        String s = SceneManager.GetActiveScene().name;
-        switch (s)
+        switch (SceneManager.GetActiveScene().name)
         {
             case "Tutorial":
                 SceneManager.LoadScene("Tutorial1");
@@ -659,16 +656,16 @@ public class CellGrid : MonoBehaviour {
             Instance.ClosingGame = true;
             bool heroTurn = false;
             bool unitsDone = true;
-            var u1 = Units.FindAll(u => u.PlayerNumber.Equals(1));
-            for (int i = 0; i < u1.Count; i++)
+            var enemies = Units.FindAll(u => u.PlayerNumber.Equals(1));
+            for (int i = 0; i < enemies.Count; i++)
             {
                 // Pending enemy animations are skipped to their end. A true result from any enemy
                 // marks the turn for advancing below.
-                if (u1[i].Animator.FastForwardAnimations())
+                if (enemies[i].Animator.FastForwardAnimations())
                 {
                     heroTurn = true;
                 }
-                if (!u1[i].Finished)
+                if (!enemies[i].Finished)
                 {
                     unitsDone = false;
                 }

@@ -26,7 +26,6 @@ public class Enemy: Unit {
 		Shield = transform.Find("Base").Find("Model").Find("Shield");
 		Base = transform.Find("Base");
 		Model = Base.Find("Model");
-		Transform states = transform.Find("Base").Find("Model").Find("States");
 		if (HitPoints.Equals(2)) {
 			SetModelState("Black");
 		}

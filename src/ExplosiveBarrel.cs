@@ -49,7 +49,7 @@ public class ExplosiveBarrel : MonoBehaviour {
         // Only player 1 units with exactly one hit point are passed on, since the blast's damage
         // of 1 will kill them.
         DataManager.SetValue(AchievementManager.Trackers.barrelKills, DataManager.GetInt(AchievementManager.Trackers.barrelKills) + units.FindAll(u => u.HitPoints.Equals(1) && u.PlayerNumber.Equals(1)).Count);
-        AchievementManager.Instance.ExplosiveBarrelKills(units.FindAll(u => u.HitPoints.Equals(1) && u.PlayerNumber.Equals(1)).ToList().ConvertAll(u => (Enemy)u));
+        AchievementManager.Instance.ExplosiveBarrelKills(units.FindAll(u => u.HitPoints.Equals(1) && u.PlayerNumber.Equals(1)).ConvertAll(u => (Enemy)u));
 
         // Short delay so the shake, sound and poof start before the damage is dealt.
         yield return new WaitForSeconds(0.1f);

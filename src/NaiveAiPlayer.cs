@@ -48,12 +48,10 @@ public class NaiveAiPlayer : Player
 		if (CellGrid.Instance.Obstacles.Count != 0) {
 
 			MyHero hero = CellGrid.Instance.Hero;
-			List<Cell> ls = new List<Cell>();
-			List<Cell> es = new List<Cell>();
 			
 			List<Enemy> allEnemies = CellGrid.Instance.Units.FindAll(u => u.PlayerNumber.Equals(PlayerNumber)).Select(unit => (Enemy)unit).ToList();
 			
-			Enemy enemyTest = null, enemyAttack = null;
+			Enemy idleEnemy = null, enemyAttack = null;
 			
 			if (hero.HitPoints > 0) {
 				foreach (Enemy e in enemies) {
@@ -92,7 +90,7 @@ public class NaiveAiPlayer : Player
 							} else {
 								// Holds the last enemy that could neither move nor attack. If it is
 								// ranged, it may still turn and fire.
-								enemyTest = e;
+								idleEnemy = e;
 								break;
 							}
 						}
@@ -111,14 +109,14 @@ public class NaiveAiPlayer : Player
 					CellGrid.Instance.Lives.UpdateHealth();
 					enemyAttack.Attack();
 				}
-				else if (enemyTest != null&&!hero.onHit) {
-					StartCoroutine(enemyTest.Animator.MoveDirection.Rotate(hero.Cell));
-					if (enemyTest is EnemyRange) {
-						float angle = enemyTest.GetComponent<EnemyRange>().CalculateAngle(enemyTest.Animator.MoveDirection, hero.Cell);
+				else if (idleEnemy != null&&!hero.onHit) {
+					StartCoroutine(idleEnemy.Animator.MoveDirection.Rotate(hero.Cell));
+					if (idleEnemy is EnemyRange) {
+						float angle = idleEnemy.GetComponent<EnemyRange>().CalculateAngle(idleEnemy.Animator.MoveDirection, hero.Cell);
 						// A ranged enemy fires only when the hero already lies within its variation
 						// angle as it starts to turn.
-						if (angle <= enemyTest.GetComponent<EnemyRange>().variation) {
-							enemyTest.Attack();
+						if (angle <= idleEnemy.GetComponent<EnemyRange>().variation) {
+							idleEnemy.Attack();
 						}
 						hero.onHit=false;
 					}
@@ -149,7 +147,7 @@ public class NaiveAiPlayer : Player
 				if (unit.Finished==true) {
 				}else {
 					if (unit.Stunned==true) {				
-						EnemyAnimator tempAG=unit.GetComponent<EnemyAnimator>();
+						EnemyAnimator enemyAnimator=unit.GetComponent<EnemyAnimator>();
 						// With StunDuration 2, this turn wiggles and drops to 1. Next turn it
 						// drops to 0 without a wiggle, and the turn after that the unit wakes.
 						if (unit.StunDuration.Equals(0)) {
@@ -159,10 +157,10 @@ public class NaiveAiPlayer : Player
 								}	
 							}else {
 								unit.Stunned = false;								
-								float random=UnityEngine.Random.Range(tempAG.MinWiggle,tempAG.MaxWiggle);
+								float wiggle=UnityEngine.Random.Range(enemyAnimator.MinWiggle,enemyAnimator.MaxWiggle);
 								StartCoroutine(AudioManager.PlaySound(unit.Audio, AudioManager.Instance.EnemyReturn,0f));								
-								tempAG.CallWiggle(2,new Vector2 (random,random),tempAG.WiggleSpeed,Vector2.zero);
-								StartCoroutine(tempAG.Jump(unit.transform, tempAG.StunJumpTimes, tempAG.StunJumpHeight,tempAG.StunJumpSpeed));
+								enemyAnimator.CallWiggle(2,new Vector2 (wiggle,wiggle),enemyAnimator.WiggleSpeed,Vector2.zero);
+								StartCoroutine(enemyAnimator.Jump(unit.transform, enemyAnimator.StunJumpTimes, enemyAnimator.StunJumpHeight,enemyAnimator.StunJumpSpeed));
 								unit.SetModelState("Black");							
 							}
 						}
@@ -173,7 +171,7 @@ public class NaiveAiPlayer : Player
 								}						
 							}else {
 								if (!unit.StunDuration.Equals(1)) {
-									tempAG.CallWiggle(2,new Vector2 (tempAG.MinWiggle,tempAG.MaxWiggle),tempAG.WiggleSpeed, Vector2.zero);									
+									enemyAnimator.CallWiggle(2,new Vector2 (enemyAnimator.MinWiggle,enemyAnimator.MaxWiggle),enemyAnimator.WiggleSpeed, Vector2.zero);									
 								}
 								unit.StunDuration--;	
 								yield return new WaitUntil(unit.Animator.NotMoving);
@@ -188,11 +186,6 @@ public class NaiveAiPlayer : Player
 	#region helper methods
 	private bool CanAttack(Unit unit)
 	{
-		var edges = unit.GetGraphEdges(CellGrid.Instance.Cells);
-		
-		var currentCell = unit.Cell;
-		
-		var units = new List<Unit>();
 		var unavailableCells = new List<Cell>();
 		
 		var pathToTargetUnit = unit.FindAttackPath(CellGrid.Instance.Cells);
@@ -263,7 +256,6 @@ public class NaiveAiPlayer : Player
 			for (int k=0;k<path.Count;k++)
 			{
 				currentPathStart=path[k];
-				var tempCells = path.Intersect(unit.GetMoveDestination(CellGrid.Instance.Cells)).OrderByDescending(h => h.GetDistance(unit.Cell));
 				var tempPath = unit.FindPath(edges, currentPathStart);
 				var tempMove = tempPath.Sum(h => h.MovementCost);
 				// The movement budget is the MovementCost of the unit's current cell. The first
@@ -288,17 +280,17 @@ public class NaiveAiPlayer : Player
 			}			
 		}else {
 			// With no path, falls back to the free, non-exit neighbour nearest the hero.
-			List<Cell> ls=unit.Cell.GetNeighbours(CellGrid.Instance.Cells);
-			ls.RemoveAll(c=>c.IsTaken||c.IsExit); //the only time the enemy attacks is when it is attacking the hero, therefore no use for the hero cell
-			if (ls.Count>0) {
+			List<Cell> freeNeighbours=unit.Cell.GetNeighbours(CellGrid.Instance.Cells);
+			freeNeighbours.RemoveAll(c=>c.IsTaken||c.IsExit); //the only time the enemy attacks is when it is attacking the hero, therefore no use for the hero cell
+			if (freeNeighbours.Count>0) {
 				if (unit.HitPoints==0) {
 					if (CellGrid.Instance.Units.Contains(unit)) {
 						CellGrid.Instance.Units.Remove(unit);
 					}
 				}
-				Cell s=CellGrid.Instance.Hero.Cell.GetNearest(ls);
+				Cell nearest=CellGrid.Instance.Hero.Cell.GetNearest(freeNeighbours);
 				unit.Finished = true;
-				targetDestination = s;
+				targetDestination = nearest;
 			}
 			
 		}

@@ -17,7 +17,6 @@ public class OrangeEnemy : Enemy
     public override List<Cell> RemoveObstaclesFrom(List<Cell> list, List<Cell> ignore)
     {
         List<Cell> remove = new List<Cell>();
-        List<Cell> path = list;
 
         foreach (var cell in list)
         {
@@ -36,7 +35,7 @@ public class OrangeEnemy : Enemy
             }
         }
 
-        return path.Except(remove).ToList();
+        return list.Except(remove).ToList();
 
     }
 

@@ -13,7 +13,6 @@ public class RedEnemy : Enemy
     public override List<Cell> RemoveObstaclesFrom(List<Cell> list, List<Cell> ignore)
     {
         List<Cell> removeList = new List<Cell>();
-        List<Cell> pathList = list;
 
         // Bounds start at full range on each diagonal and straight line, measured from the enemy's
         // own offset coordinate.
@@ -71,7 +70,7 @@ public class RedEnemy : Enemy
         }
 
         //remove those cells outside boundings
-        pathList = list.FindAll(cell => 
+        List<Cell> pathList = list.FindAll(cell => 
             (upright.x >= cell.OffsetCoord.x && upright.y >= cell.OffsetCoord.y 
                 && cell.OffsetCoord.x > Cell.OffsetCoord.x && cell.OffsetCoord.y > Cell.OffsetCoord.y) 
             || (upleft.x <= cell.OffsetCoord.x && upleft.y >= cell.OffsetCoord.y 
