@@ -157,17 +157,17 @@ public class CameraController : MonoBehaviour
             yield break; //go out of corutine when the duration time has passed
         }
 
-        Vector3 targetPosition2 = CamTopDownPos + CalculateOffset() - initialPos;
-        Vector3 targetRotation2 = ShortestRotation(initialRot, CamTopDownRot);
+        Vector3 topDownPosition = CamTopDownPos + CalculateOffset() - initialPos;
+        Vector3 topDownRotation = ShortestRotation(initialRot, CamTopDownRot);
         while (elapsedTime <= duration)
         {
-            current.localPosition = initialPos + (elapsedTime / duration) * targetPosition2;
-            current.eulerAngles = initialRot + (elapsedTime / duration) * targetRotation2;
+            current.localPosition = initialPos + (elapsedTime / duration) * topDownPosition;
+            current.eulerAngles = initialRot + (elapsedTime / duration) * topDownRotation;
             elapsedTime += Time.deltaTime;
             yield return null;
         }
-        current.localPosition = initialPos + targetPosition2;
-        current.eulerAngles = initialRot + targetRotation2;
+        current.localPosition = initialPos + topDownPosition;
+        current.eulerAngles = initialRot + topDownRotation;
         CamMode = CameraMode.TopDown;
         yield break;
     }
@@ -243,10 +243,6 @@ public class CameraController : MonoBehaviour
         {
             Target = GameObject.Find(TargetString).transform;
         }
-
-        Vector2 unitsOffset = Target.GetComponent<Unit>().Cell.OffsetCoord;
-        int gridW = CellGrid.Instance.GridWidth;
-        int gridH = CellGrid.Instance.GridHeight;
 
         if (CamMode.Equals(CameraMode.TopDown))
         {

@@ -73,13 +73,13 @@ public class EnemyAnimator : UnitAnimator {
                 IsEnemyReachedtheAngle.Add(true);
             }
         }
-        float angle = 0;
+        float elapsed = 0;
         while (IsEnemyReachedtheAngle.Contains(false)) {
             for (int i = 0; i < enemies.Count; i++) {
                 if (!IsEnemyReachedtheAngle[i]) {
                     // The lerp factor grows with elapsed time, so the turn speeds up and reaches
-                    // the target once RotationSpeed × angle is at least 1.
-                    TeleportationOfRotationToDegrees[i] = Mathf.Lerp(TeleportationOfRotationToDegrees[i], RotationToDegrees[i], enemies[i].Animator.MoveDirection.RotationSpeed * angle);
+                    // the target once RotationSpeed × elapsed is at least 1.
+                    TeleportationOfRotationToDegrees[i] = Mathf.Lerp(TeleportationOfRotationToDegrees[i], RotationToDegrees[i], enemies[i].Animator.MoveDirection.RotationSpeed * elapsed);
                     enemies[i].Animator.MoveDirection.transform.rotation = Quaternion.Euler(0, 0, TeleportationOfRotationToDegrees[i]);
                 }
                 // An enemy counts as arrived once it is within 1 degree on its approach side, or
@@ -89,7 +89,7 @@ public class EnemyAnimator : UnitAnimator {
                     IsEnemyReachedtheAngle[i] = true;
                 }
             }
-            angle += Time.deltaTime;
+            elapsed += Time.deltaTime;
             yield return null;
         }
         // Snaps every enemy with a target to the exact final angle, undoing the 360 shift.

@@ -20,7 +20,7 @@ public class Flicker : MonoBehaviour
         float phi = Mathf.PingPong (Time.time, duration);
         // PingPong stays in [0, duration], so phi runs from 1 to 2 and the range swings between
         // one and two times the original.
-        phi = phi / duration * 1f + 1f;
+        phi = phi / duration + 1f;
         lt.range = originalRange * phi;
     }
 }

@@ -44,8 +44,8 @@ public class ImageFader : MonoBehaviour
         for (float f = 0; f < fadeTimer; f += Time.deltaTime)
         {
             // Alpha rises linearly over fadeTimer: 0.125 s in gives alpha 0.5.
-            float x = f.Equals(0) ? 0 : (f / fadeTimer) * 1;
-            sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, x);
+            float alpha = f.Equals(0) ? 0 : f / fadeTimer;
+            sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, alpha);
             yield return null;
         }
         sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, 1);

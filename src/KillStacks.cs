@@ -56,15 +56,15 @@ public class KillStacks : MonoBehaviour {
         }
 
         Vector2 endVector = new Vector2(xPos, yPos);
-        // Total path length; it must be nonzero, since t / n below is the arc's progress from 0 to
+        // Total path length; it must be nonzero, since t / pathLength below is the arc's progress from 0 to
         // 1.
-        float n = Vector2.Distance(item.localPosition, endVector);
+        float pathLength = Vector2.Distance(item.localPosition, endVector);
 
         // Exits only once MoveTowards lands exactly on the target; Speed 0 would never arrive.
         while (new Vector2(item.transform.localPosition.x, item.transform.localPosition.y) != endVector)
         {            
-            float t = n - Vector2.Distance(item.localPosition, endVector);
-            float height = Mathf.Sin(t / n * Mathf.PI) * jumpHeight;
+            float t = pathLength - Vector2.Distance(item.localPosition, endVector);
+            float height = Mathf.Sin(t / pathLength * Mathf.PI) * jumpHeight;
             item.localPosition = Vector3.MoveTowards(item.localPosition, new Vector3(endVector.x, endVector.y, height), Time.deltaTime * Speed);
             if (AchievementManager.enemyCount == 3)
             {

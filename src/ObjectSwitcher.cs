@@ -15,7 +15,6 @@ public GameObject object5;
 
 // Use this for initialization
 void Start () {
-Renderer rend = GetComponent<Renderer>();
 
   // All tutorial scenes reuse the level 0 decoration.
   if (Application.loadedLevelName == "Main0" || 

@@ -45,7 +45,7 @@ public class OverviewGUI : TransitionEffects
         CallLevelDarken(0.75f, 0.1f);
         // The panel flies in only once the board has finished darkening.
         yield return new WaitUntil(NotBusyDarkening);
-        yield return StartCoroutine(FlyIn(transform.localPosition, (Vector2) Vector2.zero,transform, 10f));
+        yield return StartCoroutine(FlyIn(transform.localPosition, Vector2.zero,transform, 10f));
         yield return null;
     }
 

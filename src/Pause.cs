@@ -179,7 +179,7 @@ public class Pause : TransitionEffects
             
             if (!_children[i].name.Equals("PausedText"))
             {
-                _children[i].transform.transform.localPosition = new Vector2(0,-500);
+                _children[i].transform.localPosition = new Vector2(0,-500);
             }
         }
 

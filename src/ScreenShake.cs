@@ -18,17 +18,17 @@ public class ScreenShake : MonoBehaviour
 	
 	IEnumerator Shake()
     {
-        var factor = 0.5f; //length of shake in seconds
+        var duration = 0.5f; //length of shake in seconds
         var elapsed = 0f;
 
         var strength = 0.0075f;
         var original = Camera.main.transform.position;
 
-        while (elapsed < factor)
+        while (elapsed < duration)
         {
             elapsed += Time.deltaTime;
 
-            var completion = elapsed / factor;
+            var completion = elapsed / duration;
             // Full strength for the first 75% of the shake, then a linear fall to zero; completion
             // 0.875 gives 0.5.
             var damper = (1f - Mathf.Clamp(4f * completion - 3f, 0f, 1f));

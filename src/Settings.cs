@@ -227,14 +227,14 @@ public class Settings : TransitionEffects
         }
 
         Color endColor = new Color(1, 1, 1, 1);
-        Color endColor2 = new Color(1, 1, 1, .8f);
+        Color creditsEndColor = new Color(1, 1, 1, .8f);
 
         // Lerp by 10*deltaTime only approaches the target, so the loop stops at 0.95 alpha instead
         // of waiting for exactly 1; credits aim for 0.8 alpha.
         while (Title.color.a < .95f)
         {
             Title.color = Color.Lerp(Title.color, endColor, 10 * Time.deltaTime);
-            Credits.color = Color.Lerp(Credits.color, endColor2, 10 * Time.deltaTime);
+            Credits.color = Color.Lerp(Credits.color, creditsEndColor, 10 * Time.deltaTime);
             Cross.color = Color.Lerp(Cross.color, endColor, 10 * Time.deltaTime);
             yield return null;
         }
@@ -269,7 +269,7 @@ public class Settings : TransitionEffects
             }
             // Every child except one named "PausedText" is parked at (0, -750) ready to fly in
             // next time.
-            _children[i].transform.transform.localPosition = new Vector2(0, -750);
+            _children[i].transform.localPosition = new Vector2(0, -750);
         }
 
         // Fade-out stops near 0.04 alpha for the same reason the fade-in stops near 0.95.

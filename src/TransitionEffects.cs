@@ -720,16 +720,16 @@ public class TransitionEffects : MonoBehaviour
         BusyDarkening = true;
         _darkener.gameObject.SetActive(true);
         float k = 0.0f;
-        float n = 0.0f;
+        float distance = 0.0f;
 
 
         if (Cam.GetComponent<CameraController>().CamMode.Equals(CameraController.CameraMode.BirdsEye))
         {
-            n = Vector3.Distance(Cam.localPosition, Cam.GetComponent<CameraController>().StartPosBird);
+            distance = Vector3.Distance(Cam.localPosition, Cam.GetComponent<CameraController>().StartPosBird);
         }
         else
         {
-            n = Vector3.Distance(Cam.localPosition, Cam.GetComponent<CameraController>().StartPosTop);
+            distance = Vector3.Distance(Cam.localPosition, Cam.GetComponent<CameraController>().StartPosTop);
         }
 
         StartCoroutine(AudioManager.PlaySound(AudioManager.Instance.general, AudioManager.Instance.FadeOut, 0.0f));
@@ -758,12 +758,12 @@ public class TransitionEffects : MonoBehaviour
 
             if (Cam.GetComponent<CameraController>().CamMode.Equals(CameraController.CameraMode.BirdsEye))
             {
-                Cam.localPosition = Vector3.MoveTowards(Cam.localPosition, Cam.GetComponent<CameraController>().StartPosBird, n * (speed * k) / 3);
+                Cam.localPosition = Vector3.MoveTowards(Cam.localPosition, Cam.GetComponent<CameraController>().StartPosBird, distance * (speed * k) / 3);
 
             }
             else
             {
-                Cam.localPosition = Vector3.MoveTowards(Cam.localPosition, Cam.GetComponent<CameraController>().StartPosTop, n * (speed * k) / 3);
+                Cam.localPosition = Vector3.MoveTowards(Cam.localPosition, Cam.GetComponent<CameraController>().StartPosTop, distance * (speed * k) / 3);
             }
 
             k += Time.deltaTime;

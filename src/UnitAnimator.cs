@@ -147,15 +147,14 @@ public class UnitAnimator : MonoBehaviour
 
     void fireBullet(Vector3 pos)
     {
-        GameObject instance = (GameObject)Instantiate(bullet, pos, Quaternion.identity);
+        GameObject instance = Instantiate(bullet, pos, Quaternion.identity);
         Vector3 rot = modelRotation.transform.eulerAngles;
 
         if (name == "BlueSoldier")
         {
-            Vector3 another = modelRotation.transform.eulerAngles;
             // BlueSoldier bullets get a random Z tilt of up to 5 degrees either way, which spreads
             // the three shots.
-            rot = new Vector3(another.x, modelRotation.transform.eulerAngles.y, modelRotation.transform.eulerAngles.z + Random.Range(-5f, 5f));
+            rot = new Vector3(modelRotation.transform.eulerAngles.x, modelRotation.transform.eulerAngles.y, modelRotation.transform.eulerAngles.z + Random.Range(-5f, 5f));
         }
 
         instance.transform.eulerAngles = rot;
@@ -265,9 +264,9 @@ public class UnitAnimator : MonoBehaviour
     private IEnumerator MuzzleFlash()
     {
         muzzle.SetActive(true);
-        float bulletspeed = 7.5f;
+        float flashRate = 7.5f;
         // The flash stays on for 1/7.5 seconds, which is about 0.13 seconds.
-        yield return new WaitForSeconds(1 /bulletspeed);
+        yield return new WaitForSeconds(1 /flashRate);
         muzzle.SetActive(false);
 
     }
@@ -513,12 +512,10 @@ public class UnitAnimator : MonoBehaviour
         }
 
         unit.position = new Vector3(Destination.x, Destination.y, 0);
-        Transform shadowNew = unit.transform.Find("Base");
-        Vector3 shadowRotation = transform.localPosition;
-        shadowRotation = new Vector3(0, 0, 0);
-        shadowNew.transform.localPosition = shadowRotation;
-        Transform shadowOld = unit.transform.Find("Shadow");
-        shadowOld.transform.localScale = new Vector2(1, 1);
+        Transform baseTransform = unit.transform.Find("Base");
+        baseTransform.transform.localPosition = new Vector3(0, 0, 0);
+        Transform shadowTransform = unit.transform.Find("Shadow");
+        shadowTransform.transform.localScale = new Vector2(1, 1);
 
         Base.transform.eulerAngles = Vector3.zero;
         Base.GetComponentInChildren<WalkDirection>().transform.eulerAngles = new Vector3(0, 0, Base.GetComponentInChildren<WalkDirection>().transform.eulerAngles.z);
@@ -725,12 +722,12 @@ public class UnitAnimator : MonoBehaviour
 
     public void CallHit(int times, float speed, Vector2 start)
     {
-        float height = Random.Range(0.0f, 1.0f);
+        float roll = Random.Range(0.0f, 1.0f);
         // The bounds are ordered here, so the inspector can hold min and max swapped.
         float shakeHeight =  HitShakeHeightMin < HitShakeHeightMax ? Random.Range(HitShakeHeightMin, HitShakeHeightMax) : Random.Range(HitShakeHeightMax, HitShakeHeightMin);
 
         //SELECTS UP OR DOWN ROTATION
-        bool vertical = height > 0.5f;
+        bool vertical = roll > 0.5f;
 
         StartCoroutine(HitAnimation(times, shakeHeight, speed, start, vertical));
     }

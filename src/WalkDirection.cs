@@ -30,7 +30,7 @@ public class WalkDirection : MonoBehaviour {
 		if (CellGrid.Instance.NotTransitioning())
 			StartCoroutine(AudioManager.PlaySound(GetComponentInParent<Unit>().Audio, AudioManager.Instance.Rotate, 0f));
 		Rotating = true;
-		float rotation1 = 0f;
+		float elapsed = 0f;
 
 		float zd = Mathf.Atan2 (transform.position.y - targetCell.transform.position.y, transform.position.x - targetCell.transform.position.x);
 		// Atan2 of (self - target) points away from the target; adding 90 degrees gives the z
@@ -40,15 +40,14 @@ public class WalkDirection : MonoBehaviour {
 		if (zUsed < 0f) zUsed += 360f;
 		
 
-		float z3 = transform.eulerAngles.z;
+		float zCurrent = transform.eulerAngles.z;
 		
-		bool ccwcw = false;
 		bool wrapAround = false;
 		bool goCCW = false;
-		// Shifts one angle by 360 so the turn takes the short way. Example: z3 = 350, zUsed = 10
+		// Shifts one angle by 360 so the turn takes the short way. Example: zCurrent = 350, zUsed = 10
 		// gives 350 -> 370, not 350 -> 10 backwards.
-		if (z3 > zUsed) {
-			if (z3 - zUsed > 180f) {
+		if (zCurrent > zUsed) {
+			if (zCurrent - zUsed > 180f) {
 				goCCW = true;
 				zUsed += 360f;
 				wrapAround = true;
@@ -58,10 +57,9 @@ public class WalkDirection : MonoBehaviour {
 			}
 		}
 		else {
-			if (zUsed - z3 > 180f) {
+			if (zUsed - zCurrent > 180f) {
 				goCCW = false;
-				z3 += 360f;
-				ccwcw = true;
+				zCurrent += 360f;
 			}
 			else {
 				goCCW = true;
@@ -76,12 +74,12 @@ public class WalkDirection : MonoBehaviour {
 
 		// Stops within 1 degree, because the Lerp only approaches zUsed and the snap below
 		// finishes the turn.
-		while (((z3 < zUsed - 1f && goCCW) || (z3 > zUsed + 1f && !goCCW))) {
+		while (((zCurrent < zUsed - 1f && goCCW) || (zCurrent > zUsed + 1f && !goCCW))) {
 			// The factor grows with elapsed time, so the turn speeds up, and it reaches zUsed once
-			// RotationSpeed * rotation1 >= 1.
-			z3 = Mathf.Lerp(z3, zUsed, RotationSpeed * rotation1);
-			transform.rotation = Quaternion.Euler(0f, 0f, z3);
-			rotation1 += Time.deltaTime;
+			// RotationSpeed * elapsed >= 1.
+			zCurrent = Mathf.Lerp(zCurrent, zUsed, RotationSpeed * elapsed);
+			transform.rotation = Quaternion.Euler(0f, 0f, zCurrent);
+			elapsed += Time.deltaTime;
 			yield return null;
 		}
 		if (wrapAround) {

@@ -15,34 +15,34 @@ public class materialSwitcher : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		Renderer temp=GetComponent<Renderer>();
+		Renderer rend=GetComponent<Renderer>();
 		// A scene not listed keeps the renderer's current material. An unassigned slot sets it to
 		// null.
 		if (Application.loadedLevelName == "Main0" || Application.loadedLevelName == "Quick0" || Application.loadedLevelName == "Tutorial" || Application.loadedLevelName == "Tutorial1" || Application.loadedLevelName == "Tutorial2" || Application.loadedLevelName == "Tutorial3") {
-			temp.material=material0;
+			rend.material=material0;
 		}
 		if (Application.loadedLevelName == "Main1" || Application.loadedLevelName == "Quick1") {
-			temp.material=material1;
+			rend.material=material1;
 		}
 		
 		
 		if (Application.loadedLevelName == "Main2" || Application.loadedLevelName == "Quick2") {
-			temp.material=material2;
+			rend.material=material2;
 		}
 		
 		
 		if (Application.loadedLevelName == "Main3" || Application.loadedLevelName == "Quick3") {
-			temp.material=material3;
+			rend.material=material3;
 		}
 		
 		
 		if (Application.loadedLevelName == "Main4" || Application.loadedLevelName == "Quick4") {
-			temp.material=material4;
+			rend.material=material4;
 		}
 		
 		
 		if (Application.loadedLevelName == "Main5" || Application.loadedLevelName == "Quick5") {
-			temp.material=material5;
+			rend.material=material5;
 		}
 	}
 }
