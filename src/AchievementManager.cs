@@ -164,9 +164,9 @@ public class AchievementManager : MonoBehaviour {
 		// Update.
 		if (Application.loadedLevelName != "_StartMenu") {
 			yield return new WaitForSeconds (4f);
-			(BottomText) = GameObject.Find ("BottomText").GetComponent<Text> ();
-			(BottomImage) = GameObject.Find ("BottomImage").GetComponent<Image> ();
-			(BottomIcon) = GameObject.Find ("BottomIcon").GetComponent<Image> ();
+			BottomText = GameObject.Find ("BottomText").GetComponent<Text> ();
+			BottomImage = GameObject.Find ("BottomImage").GetComponent<Image> ();
+			BottomIcon = GameObject.Find ("BottomIcon").GetComponent<Image> ();
 			float i = 0f;
 			// The Lerp step is rate * i, where i is the seconds elapsed. After 10 seconds the step
 			// reaches 1 and Lerp lands on the target, so each fade ends within about 10 seconds.
@@ -649,14 +649,13 @@ public class AchievementManager : MonoBehaviour {
 		}
 	}
 	public static void DeleteAchievements(){
-		// Loops over 33 achievement entries by integer cast. This must match the size of
-		// DataManager.Achievements, or entries will be skipped or invalid values produced.
-		for (int i = 0; i < 33; i++) {
+		// Loops over every achievement entry by integer cast.
+		for (int i = 0; i < (int)DataManager.Achievements.COUNT; i++) {
 			DataManager.Delete ((DataManager.Achievements)i);
 		}
 	}
 	public void DebugAchievements(){
-		for (int i = 0; i < 33; i++) {
+		for (int i = 0; i < (int)DataManager.Achievements.COUNT; i++) {
 			Debug.Log (DataManager.GetString ((DataManager.Achievements)i));
 		}
 	}
@@ -677,7 +676,7 @@ public class AchievementManager : MonoBehaviour {
 		yield return new WaitForSeconds (1);
 		GameObject go;
 		go = GameObject.Find ("GCButton");
-		Vector3 startScale = go.gameObject.transform.localScale;
+		Vector3 startScale = go.transform.localScale;
 		float t = 0.0f;
 		float rate = 1.5f;
 		while (t <= 1f / rate) {
@@ -685,14 +684,14 @@ public class AchievementManager : MonoBehaviour {
 			// 1/3 s and returns to near 0 at t = 2/3 s, which is when the loop ends. Because it
 			// scales by the current rather than the start scale, the peak compounds above 1.4
 			// times the start.
-			go.gameObject.transform.localScale = new Vector3(Mathf.Sin(t*3.1415927f*rate) * go.gameObject.transform.localScale.x / 2.5f + startScale.x,
-				Mathf.Sin(t*3.1415927f*rate) * go.gameObject.transform.localScale.y / 2.5f + startScale.y,
-				Mathf.Sin(t*3.1415927f*rate) * go.gameObject.transform.localScale.z / 2.5f + startScale.z);
+			go.transform.localScale = new Vector3(Mathf.Sin(t*Mathf.PI*rate) * go.transform.localScale.x / 2.5f + startScale.x,
+				Mathf.Sin(t*Mathf.PI*rate) * go.transform.localScale.y / 2.5f + startScale.y,
+				Mathf.Sin(t*Mathf.PI*rate) * go.transform.localScale.z / 2.5f + startScale.z);
 			t += Time.deltaTime;
 			yield return null;
 		}
 		// Restores the exact starting scale, since the last frame's sine rarely hits 0 exactly.
-		go.gameObject.transform.localScale = startScale;
+		go.transform.localScale = startScale;
 	}
 
 	public void OnAttackAchievement(List<Enemy>enemies,MyHero.States state){

@@ -908,11 +908,11 @@ public class ButtonFunctions : MonoBehaviour
         // together. A missing key reads as 0 and is taken as level 1.
         int currentLevel = PlayerPrefs.GetInt(CellGrid.GameModes.Quick.ToString() + typeof(DataManager.SaveData).ToString() + DataManager.SaveData.level.ToString());
         currentLevel = currentLevel == 0 ? 1 : currentLevel;
-        // For an int, currentLevel % 1 is always 0, so x always equals currentLevel.
-        float x = (currentLevel % (1) == 0) ? (currentLevel) : (currentLevel - currentLevel % 1);
+        // For an int, currentLevel % 1 is always 0, so landNumber always equals currentLevel.
+        float landNumber = (currentLevel % (1) == 0) ? (currentLevel) : (currentLevel - currentLevel % 1);
         // This cycles every 6 levels: level 1 gives index 0 (Day2), level 6 gives 5 (Day1), and
         // level 7 gives 0 again.
-        int dayIndex = ((int)(x - 1)) % 6;
+        int dayIndex = ((int)(landNumber - 1)) % 6;
 
         if(dayIndex == 0) DayStart = Day2;
         if(dayIndex == 1) DayStart = Day3;
@@ -926,7 +926,7 @@ public class ButtonFunctions : MonoBehaviour
         quickText.enabled = true;
         DayStart.enabled = true;
 
-        quickText.text = "第 " + x + "块大陆";
+        quickText.text = "第 " + landNumber + "块大陆";
 
         float t = 0.0f;
 

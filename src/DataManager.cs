@@ -256,8 +256,8 @@ public class DataManager : MonoBehaviour
             // precision in a float, so the split may drift once scores get big.
             float division = compare[i] * 0.01f;
             leaderBoard[i, 0] = (int)division;
-            int score = compare[i] - leaderBoard[i, 0] * 100;
-            leaderBoard[i, 1] = score;
+            int level = compare[i] - leaderBoard[i, 0] * 100;
+            leaderBoard[i, 1] = level;
         }
 
         leaderBoardList = new List<string>();

@@ -168,9 +168,7 @@ public class LoadManager : MonoBehaviour
             var rotations = DataManager.GetString(DataManager.EnemyData.rotation).Split('|');
             var offsetCoords = DataManager.GetString(DataManager.EnemyData.offsetCoord).Split('|');
             var directions = DataManager.GetString(DataManager.EnemyData.direction).Split('|');
-            // Only healthsArr is read below.
-            var healths = DataManager.GetString(DataManager.EnemyData.health);
-            var healthsArr = DataManager.GetString(DataManager.EnemyData.health).Split('|');
+            var healths = DataManager.GetString(DataManager.EnemyData.health).Split('|');
             var finishedOut = DataManager.GetString(DataManager.EnemyData.finished).Split('|');
             var stunned = DataManager.GetString(DataManager.EnemyData.stunned).Split('|');
             var stunnedDuration = DataManager.GetString(DataManager.EnemyData.stunnedDuration).Split('|');
@@ -191,7 +189,7 @@ public class LoadManager : MonoBehaviour
                         new Vector2(int.Parse(offsetCoord[0]), int.Parse(offsetCoord[1]))));
                     enemy.CameFrom = (Unit.Direction) Enum.Parse(typeof(Unit.Direction), directions[i]);
 
-                    enemy.HitPoints = int.Parse(healthsArr[i]);
+                    enemy.HitPoints = int.Parse(healths[i]);
                     
                     // Each finished entry has the form "something/bool", and only the part after
                     // the first '/' is parsed.
@@ -204,9 +202,9 @@ public class LoadManager : MonoBehaviour
                     // parenting and rotating the model.
                     enemy.Initialize();
                     unit.transform.SetParent(DataManager.Instance.UnitParent);
-                    var trans = rotations[i].Split(',');
-                    unit.transform.Find("Base").Find("Model").eulerAngles = new Vector3(float.Parse(trans[0]),
-                        float.Parse(trans[1]), float.Parse(trans[2]));
+                    var rotation = rotations[i].Split(',');
+                    unit.transform.Find("Base").Find("Model").eulerAngles = new Vector3(float.Parse(rotation[0]),
+                        float.Parse(rotation[1]), float.Parse(rotation[2]));
                     CellGrid.Instance.Units.Add(enemy);
 
                     enemy.ResetPlacement(null);
@@ -283,9 +281,9 @@ public class LoadManager : MonoBehaviour
         UpgradeOverview.Instance.RangeTextStore = DataManager.GetString(DataManager.HeroData.overviewRange);
         UpgradeOverview.Instance.HealTextStore = DataManager.GetString(DataManager.HeroData.overviewHeal);
         unit.transform.SetParent(DataManager.Instance.UnitParent);
-        var trans = DataManager.GetString(DataManager.HeroData.rotation).Split(',');
+        var rotation = DataManager.GetString(DataManager.HeroData.rotation).Split(',');
         unit.transform.Find("Base").Find("Model").eulerAngles =
-            new Vector3(float.Parse(trans[0]), float.Parse(trans[1]), float.Parse(trans[2]));
+            new Vector3(float.Parse(rotation[0]), float.Parse(rotation[1]), float.Parse(rotation[2]));
         CellGrid.Instance.Units.Add(hero);
 
         hero.ResetPlacement(hero);
@@ -297,8 +295,8 @@ public class LoadManager : MonoBehaviour
     /// </summary>
     private void LoadKilledEnemies()
     {
-        var transform = GameObject.Find("KilledEnemies").transform;
-        var stack = transform.GetComponent<KillStacks>();
+        var stackParent = GameObject.Find("KilledEnemies").transform;
+        var stack = stackParent.GetComponent<KillStacks>();
         // Names come from _unitPrefabs, so every killed enemy's prefab must be in that list.
         var units = DataManager.GetString(DataManager.SaveData.enemiesKilled).Split('|').ToList();
         GameObject.Find("KilledEnemies").gameObject.GetComponent<KillStacks>().KillCount = units.Count(u => u.Length > 0);
@@ -310,7 +308,7 @@ public class LoadManager : MonoBehaviour
                 unit.name = units[index];
                 Destroy(unit.GetComponent<Unit>());
 
-                unit.transform.parent = transform;
+                unit.transform.parent = stackParent;
                 float x = 0;
                 float y = 0;
                 // Slots fill in lines of stack.Size. (index % Size - index) / Size equals minus
@@ -340,8 +338,8 @@ public class LoadManager : MonoBehaviour
     /// </summary>
     private void LoadDestroyedShields()
     {
-        var transform = GameObject.Find("DestroyedShields").transform;
-        var stack = transform.GetComponent<KillStacks>();
+        var stackParent = GameObject.Find("DestroyedShields").transform;
+        var stack = stackParent.GetComponent<KillStacks>();
         var destroyedshields = DataManager.GetString(DataManager.SaveData.shieldsDestroyed).Split('|');
         GameObject.Find("DestroyedShields").gameObject.GetComponent<KillStacks>().KillCount = destroyedshields.Count(s => s.Length > 0);
 
@@ -349,7 +347,7 @@ public class LoadManager : MonoBehaviour
             for (var index = 0; index < destroyedshields.Count(); index++)
             {
                 var shield = Instantiate(_shieldPrefab);
-                shield.transform.parent = transform;
+                shield.transform.parent = stackParent;
                 float x = 0;
                 float y = 0;
                 switch (stack.Direction)
@@ -378,7 +376,7 @@ public class LoadManager : MonoBehaviour
         {
             if (DataManager.Instance.ShowDebug) Debug.Log("Start loading world...");
             var Cells = DataManager.GetString(DataManager.SaveData.world).Split('|');
-            var x = 0;
+            var cellIndex = 0;
             foreach (var cell in Cells)
             {
                 var data = cell.Split(',');
@@ -464,8 +462,8 @@ public class LoadManager : MonoBehaviour
 
                 // Cells are reassigned in save order, so the saved list must cover the grid in the
                 // same sequence or entries get overwritten.
-                CellGrid.Instance.Cells[x] = go.GetComponent<Cell>();
-                x++;
+                CellGrid.Instance.Cells[cellIndex] = go.GetComponent<Cell>();
+                cellIndex++;
             }
 
             if (DataManager.Instance.ShowDebug) Debug.Log("Done loading world");

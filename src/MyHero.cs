@@ -1096,9 +1096,9 @@ public class MyHero : Unit
         }
     }
 
-    public Ability FindAbility(Ability name)
+    public Ability FindAbility(Ability ability)
     {
-        return _abilities.Find(a => a.Equals(name));
+        return _abilities.Find(a => a.Equals(ability));
     }
 
     public Ability FindAbility2(string name)

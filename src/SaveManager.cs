@@ -153,8 +153,6 @@ public class SaveManager : MonoBehaviour
 
     public static void SaveHero()
     {
-        Transform parent = DataManager.Instance.UnitParent;
-
         MyHero hero = CellGrid.Instance.Hero;
 
         DataManager.SetValue(DataManager.HeroData.position,
@@ -257,29 +255,29 @@ public class SaveManager : MonoBehaviour
             {
                 // Enemy
 
-                string o = DataManager.GetString(DataManager.EnemyData.offsetCoord);
+                string offsetCoords = DataManager.GetString(DataManager.EnemyData.offsetCoord);
 
                 // The entries are matched whole, between their '|' separators, so a pair like
                 // "1,2" does not match inside "11,23".
-                if (("|" + o + "|").Contains("|" + unit.CellPre.OffsetCoord.x + "," + unit.CellPre.OffsetCoord.y + "|"))
+                if (("|" + offsetCoords + "|").Contains("|" + unit.CellPre.OffsetCoord.x + "," + unit.CellPre.OffsetCoord.y + "|"))
                 {
-                    o = ("|" + o + "|").Replace("|" + unit.CellPre.OffsetCoord.x + "," + unit.CellPre.OffsetCoord.y + "|",
+                    offsetCoords = ("|" + offsetCoords + "|").Replace("|" + unit.CellPre.OffsetCoord.x + "," + unit.CellPre.OffsetCoord.y + "|",
                         "|" + unit.Cell.OffsetCoord.x + "," + unit.Cell.OffsetCoord.y + "|").Trim('|');
 
-                    DataManager.SetValue(DataManager.EnemyData.offsetCoord, o);
+                    DataManager.SetValue(DataManager.EnemyData.offsetCoord, offsetCoords);
 
-                    Debug.Log(unit.name + " OffsetCoords: " + o);
+                    Debug.Log(unit.name + " OffsetCoords: " + offsetCoords);
                 }
 
-                string p = DataManager.GetString(DataManager.EnemyData.position);
+                string positions = DataManager.GetString(DataManager.EnemyData.position);
                 // Positions are matched as float text, so the old cell's position must format
                 // exactly as it did when SaveEnemies wrote it.
-                if (("|" + p + "|").Contains("|" + unit.CellPre.transform.position.x + "," + unit.CellPre.transform.position.y + "|"))
+                if (("|" + positions + "|").Contains("|" + unit.CellPre.transform.position.x + "," + unit.CellPre.transform.position.y + "|"))
                 {
-                    p = ("|" + p + "|").Replace("|" + unit.CellPre.transform.position.x + "," + unit.CellPre.transform.position.y + "|",
+                    positions = ("|" + positions + "|").Replace("|" + unit.CellPre.transform.position.x + "," + unit.CellPre.transform.position.y + "|",
                         "|" + unit.Cell.transform.position.x + "," + unit.Cell.transform.position.y + "|").Trim('|');
-                    DataManager.SetValue(DataManager.EnemyData.position, p);
-                    Debug.Log(unit.name + " Positions: " + p);
+                    DataManager.SetValue(DataManager.EnemyData.position, positions);
+                    Debug.Log(unit.name + " Positions: " + positions);
                 }
             }
             else
@@ -441,12 +439,12 @@ public class SaveManager : MonoBehaviour
 
         foreach (GameObject cell in tiles)
         {
-            string isItem = string.Empty;
+            string itemPos = string.Empty;
             // Tiles without an item, or whose item is not in CellGrid.Items, store "0,0" as the
             // item position, so each entry keeps the same number of fields.
             if (cell.GetComponent<Cell>().Item.Equals("None"))
             {
-                isItem = 0 + "," + 0;
+                itemPos = 0 + "," + 0;
             }
             else
             {
@@ -454,12 +452,11 @@ public class SaveManager : MonoBehaviour
                     CellGrid.Instance.Items.Find(i => i.Cell.OffsetCoord.Equals(cell.GetComponent<Cell>().OffsetCoord));
                 if (item != null)
                 {
-                    Vector3 itemPos = item.transform.position;
-                    isItem = itemPos.x + "," + item.transform.position.y;
+                    itemPos = item.transform.position.x + "," + item.transform.position.y;
                 }
                 else
                 {
-                    isItem = 0 + "," + 0;
+                    itemPos = 0 + "," + 0;
                 }
             }
 
@@ -470,7 +467,7 @@ public class SaveManager : MonoBehaviour
             DataManager.AddValue(DataManager.SaveData.world, cell.GetComponent<Cell>().OffsetCoord.x + "," +
                                                              cell.GetComponent<Cell>().OffsetCoord.y + "," +
                                                              cell.GetComponent<Cell>().Decoration + "," +
-                                                             cell.GetComponent<Cell>().Item + "," + isItem + "," +
+                                                             cell.GetComponent<Cell>().Item + "," + itemPos + "," +
                                                              cell.GetComponent<Cell>().Obstacle + "," +
                                                              DataManager.ToUpperFirstLetter(
                                                                  cell.GetComponent<Cell>().IsTaken.ToString()) + "," +

@@ -33,10 +33,10 @@ public class SceneChecker : Singleton<SceneChecker>
 		{
 			// Gives ceil(lvl/CycleInterval)-1, the block of levels lvl falls in. With
 			// CycleInterval 3: level 6 gives 1, level 7 gives 2.
-			int DMod=(lvl%CycleInterval).Equals(0)? lvl/CycleInterval-1:((lvl-lvl%CycleInterval)/CycleInterval);
+			int block=(lvl%CycleInterval).Equals(0)? lvl/CycleInterval-1:((lvl-lvl%CycleInterval)/CycleInterval);
 			// Wraps past the last variant. With 2 variants, block 2 loads index 0 again. An empty
 			// list makes this throw.
-			int SceneDex=DMod%M_Variants.Count;
+			int SceneDex=block%M_Variants.Count;
 			SceneManager.LoadScene(M_Variants[SceneDex]);
 		}
 		else
@@ -54,8 +54,8 @@ public class SceneChecker : Singleton<SceneChecker>
 		lvl=lvl==0?1:lvl;
 		if(lvl>CycleInterval)
 		{
-			int DMod=(lvl%CycleInterval).Equals(0)? lvl/CycleInterval-1:((lvl-lvl%CycleInterval)/CycleInterval);
-			int SceneDex=DMod%Q_Variants.Count;
+			int block=(lvl%CycleInterval).Equals(0)? lvl/CycleInterval-1:((lvl-lvl%CycleInterval)/CycleInterval);
+			int SceneDex=block%Q_Variants.Count;
 			SceneManager.LoadScene(Q_Variants[SceneDex]);
 		}
 		else

@@ -130,10 +130,10 @@ public class TutorialManager : MonoBehaviour
 	public static void DisplayEnemyRange(Enemy enemy)
 	{
 		List<Cell> path = enemy.FindAttackPath(CellGrid.Instance.Cells);
-		List<Cell> path2 = enemy.RemoveObstaclesFrom(path, new List<Cell>{CellGrid.Instance.Hero.Cell});
+		List<Cell> attackable = enemy.RemoveObstaclesFrom(path, new List<Cell>{CellGrid.Instance.Hero.Cell});
 		
 		// Drops occupied cells except the hero's, so the hero's cell still shows as attackable.
-		path2.RemoveAll(c => c.IsTaken && !c.Equals(CellGrid.Instance.Hero.Cell));
+		attackable.RemoveAll(c => c.IsTaken && !c.Equals(CellGrid.Instance.Hero.Cell));
 		
 		foreach(Cell c in path)
 		{
@@ -149,7 +149,7 @@ public class TutorialManager : MonoBehaviour
 			}
 		}
 		// Runs last so attackable marks override the attack-path marks on the same cells.
-		foreach(Cell c in path2)
+		foreach(Cell c in attackable)
 		{
 			c.MarkAsAttackablePath();
 		}

@@ -204,8 +204,7 @@ public class UpgradeController : TransitionEffects
 
 		// Random.Range with ints excludes the upper bound, so this yields 0, 1 or 2, one per
 		// advanced list.
-		int upgrade = Random.Range(0, 3);
-		switch (upgrade)
+		switch (Random.Range(0, 3))
 		{
 		case 0:
 			ForcedUpgrade = AdvancedJump[advance];

@@ -170,12 +170,12 @@ public class UpgradeOverview : TabMenu
                 // Putting each entry in front of the one before it turns newest-first back into
                 // oldest-first. For example, "B}Heal}\n:A}Heal}\n:" is shown as A above B.
                 HealText.text = split[j] + HealText.text;
-                string[] thirdSplit = split[j].Split('}');
+                string[] entryParts = split[j].Split('}');
                 // The text between the first pair of '}' must be the exact name of an
                 // Upgrades.Upgrade member, or Enum.Parse throws. An upgrade with this ability and
                 // method must exist in CellGrid.Instance.Upgrades, because Find returns null
                 // otherwise.
-                Upgrades.Upgrade method = (Upgrades.Upgrade)System.Enum.Parse(typeof(Upgrades.Upgrade), thirdSplit[1]);
+                Upgrades.Upgrade method = (Upgrades.Upgrade)System.Enum.Parse(typeof(Upgrades.Upgrade), entryParts[1]);
                 int level = CellGrid.Instance.Upgrades.Find(u => u.Ability.Equals(Upgrades.Abilities.Heal) && u.Method.Equals(method)).Used;
                 // The placeholders are replaced across the whole text right after each entry is
                 // added. Older entries are already filled in, so only the new entry's "<level>"
@@ -187,7 +187,7 @@ public class UpgradeOverview : TabMenu
                 HealText.text = HealText.text.Replace("<upgrade>", "" + upgradeValue);
                 // This removes the "}Method}" marker and the ':' separators so only readable text
                 // remains.
-                HealText.text = HealText.text.Replace("}" + thirdSplit[1] + "}", string.Empty);
+                HealText.text = HealText.text.Replace("}" + entryParts[1] + "}", string.Empty);
                 HealText.text = HealText.text.Replace(":" , string.Empty);
             }
         }
@@ -198,13 +198,13 @@ public class UpgradeOverview : TabMenu
             for (int j = 0; j < split.Length - 1; j++)
             {
                 JumpText.text = split[j] + JumpText.text;
-                string[] thirdSplit = split[j].Split('}');
-                Upgrades.Upgrade method = (Upgrades.Upgrade)System.Enum.Parse(typeof(Upgrades.Upgrade), thirdSplit[1]);
+                string[] entryParts = split[j].Split('}');
+                Upgrades.Upgrade method = (Upgrades.Upgrade)System.Enum.Parse(typeof(Upgrades.Upgrade), entryParts[1]);
                 int level = CellGrid.Instance.Upgrades.Find(u => u.Ability.Equals(Upgrades.Abilities.Jump) && u.Method.Equals(method)).Used;
                 JumpText.text = JumpText.text.Replace("<level>", "" + level);
                 int upgradeValue = CellGrid.Instance.Upgrades.Find(u => u.Ability.Equals(Upgrades.Abilities.Jump) && u.Method.Equals(method)).UpgradeValue + CellGrid.Instance.Upgrades.Find(u => u.Ability.Equals(Upgrades.Abilities.Jump) && u.Method.Equals(method)).Used;
                 JumpText.text = JumpText.text.Replace("<upgrade>", "" + upgradeValue);
-                JumpText.text = JumpText.text.Replace("}" + thirdSplit[1] + "}", string.Empty);
+                JumpText.text = JumpText.text.Replace("}" + entryParts[1] + "}", string.Empty);
                 JumpText.text = JumpText.text.Replace(":", string.Empty);
             }
         }
@@ -215,13 +215,13 @@ public class UpgradeOverview : TabMenu
             for (int j = 0; j < split.Length - 1; j++)
             {
                 RangeText.text = split[j] + RangeText.text;
-                string[] thirdSplit = split[j].Split('}');
-                Upgrades.Upgrade method = (Upgrades.Upgrade)System.Enum.Parse(typeof(Upgrades.Upgrade), thirdSplit[1]);
+                string[] entryParts = split[j].Split('}');
+                Upgrades.Upgrade method = (Upgrades.Upgrade)System.Enum.Parse(typeof(Upgrades.Upgrade), entryParts[1]);
                 int level = CellGrid.Instance.Upgrades.Find(u => u.Ability.Equals(Upgrades.Abilities.Range) && u.Method.Equals(method)).Used;
                 RangeText.text = RangeText.text.Replace("<level>", "" + level);
                 int upgradeValue = CellGrid.Instance.Upgrades.Find(u => u.Ability.Equals(Upgrades.Abilities.Range) && u.Method.Equals(method)).UpgradeValue + CellGrid.Instance.Upgrades.Find(u => u.Ability.Equals(Upgrades.Abilities.Range) && u.Method.Equals(method)).Used;
                 RangeText.text = RangeText.text.Replace("<upgrade>", "" + upgradeValue);
-                RangeText.text = RangeText.text.Replace("}" + thirdSplit[1] + "}", string.Empty);
+                RangeText.text = RangeText.text.Replace("}" + entryParts[1] + "}", string.Empty);
                 RangeText.text = RangeText.text.Replace(":", string.Empty);
             }
         }

@@ -89,13 +89,13 @@ public class Upgrades : MonoBehaviour {
     // Advanced upgrade 0 on an ability gives one extra charge on every real upgrade use, up to
     // that ability's Max.
     if (CellGrid.Instance.Hero.heal.Applied[0] && !applying) {
-      CellGrid.Instance.Hero.heal.Amount = CellGrid.Instance.Hero.heal.Amount >= CellGrid.Instance.Hero.heal.Max ? CellGrid.Instance.Hero.heal.Amount : CellGrid.Instance.Hero.heal.Amount = CellGrid.Instance.Hero.heal.Amount + 1;
+      CellGrid.Instance.Hero.heal.Amount = CellGrid.Instance.Hero.heal.Amount >= CellGrid.Instance.Hero.heal.Max ? CellGrid.Instance.Hero.heal.Amount : CellGrid.Instance.Hero.heal.Amount + 1;
     }
     if (CellGrid.Instance.Hero.jump.Applied[0] && !applying) {
-      CellGrid.Instance.Hero.jump.Amount = CellGrid.Instance.Hero.jump.Amount >= CellGrid.Instance.Hero.jump.Max ? CellGrid.Instance.Hero.jump.Amount : CellGrid.Instance.Hero.jump.Amount = CellGrid.Instance.Hero.jump.Amount + 1;
+      CellGrid.Instance.Hero.jump.Amount = CellGrid.Instance.Hero.jump.Amount >= CellGrid.Instance.Hero.jump.Max ? CellGrid.Instance.Hero.jump.Amount : CellGrid.Instance.Hero.jump.Amount + 1;
     }
     if (CellGrid.Instance.Hero.range.Applied[0] && !applying) {
-      CellGrid.Instance.Hero.range.Amount = CellGrid.Instance.Hero.range.Amount >= CellGrid.Instance.Hero.range.Max ? CellGrid.Instance.Hero.range.Amount : CellGrid.Instance.Hero.range.Amount = CellGrid.Instance.Hero.range.Amount + 1;
+      CellGrid.Instance.Hero.range.Amount = CellGrid.Instance.Hero.range.Amount >= CellGrid.Instance.Hero.range.Max ? CellGrid.Instance.Hero.range.Amount : CellGrid.Instance.Hero.range.Amount + 1;
     }
     CellGrid.Instance.Hero.UpdateAbility ();
     Used++;
@@ -193,17 +193,17 @@ public class Upgrades : MonoBehaviour {
         Button.interactable = true;
         GameObject icon = Button.transform.Find ("Icon").gameObject;
         icon.SetActive (true);
-        GameObject text1 = Button.transform.Find ("Text").gameObject;
+        GameObject text = Button.transform.Find ("Text").gameObject;
+        text.SetActive (true);
+        GameObject text1 = Button.transform.Find ("Text1").gameObject;
         text1.SetActive (true);
-        GameObject text2 = Button.transform.Find ("Text1").gameObject;
-        text2.SetActive (true);
 
         GameObject icon2 = Button.transform.Find ("Icon2").gameObject;
         icon2.SetActive (false);
-        GameObject text3 = Button.transform.Find ("Text2").gameObject;
+        GameObject text2 = Button.transform.Find ("Text2").gameObject;
+        text2.SetActive (false);
+        GameObject text3 = Button.transform.Find ("Text3").gameObject;
         text3.SetActive (false);
-        GameObject text4 = Button.transform.Find ("Text3").gameObject;
-        text4.SetActive (false);
       }
 
     } else {
@@ -211,17 +211,17 @@ public class Upgrades : MonoBehaviour {
         Button.interactable = false;
         GameObject icon = Button.transform.Find ("Icon").gameObject;
         icon.SetActive (false);
-        GameObject text1 = Button.transform.Find ("Text").gameObject;
+        GameObject text = Button.transform.Find ("Text").gameObject;
+        text.SetActive (false);
+        GameObject text1 = Button.transform.Find ("Text1").gameObject;
         text1.SetActive (false);
-        GameObject text2 = Button.transform.Find ("Text1").gameObject;
-        text2.SetActive (false);
 
         GameObject icon2 = Button.transform.Find ("Icon2").gameObject;
         icon2.SetActive (true);
-        GameObject text3 = Button.transform.Find ("Text2").gameObject;
+        GameObject text2 = Button.transform.Find ("Text2").gameObject;
+        text2.SetActive (true);
+        GameObject text3 = Button.transform.Find ("Text3").gameObject;
         text3.SetActive (true);
-        GameObject text4 = Button.transform.Find ("Text3").gameObject;
-        text4.SetActive (true);
       }
     }
   }
