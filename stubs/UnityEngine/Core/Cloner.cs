@@ -124,7 +124,7 @@ namespace UnityEngine
 
         static bool IsElementType(Type e) => !e.IsArray && !IsList(e) && IsSerializableType(e);
 
-        static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
+        internal static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
 
         static bool IsPlainSerializable(Type t) =>
             t.IsClass && !t.IsAbstract && !t.IsGenericType && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t)

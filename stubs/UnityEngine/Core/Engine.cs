@@ -18,8 +18,6 @@ namespace UnityEngine
 
     internal static class Engine
     {
-        const double Eps = 1e-5;
-
         internal static SceneData s_Active = new SceneData(SceneKind.Scene, "", -1);
         internal static SceneData s_DontDestroy = new SceneData(SceneKind.DontDestroyOnLoad, "DontDestroyOnLoad", -1);
         internal static SceneData s_Templates = new SceneData(SceneKind.Templates, "", -1);
@@ -129,7 +127,7 @@ namespace UnityEngine
                 mb.m_EnableSent = false;
                 Messages.Send(mb, "OnDisable");
             }
-            if (!active && Scheduler.RoutineCount > 0) Scheduler.KillOwners(new[] { mb });
+            if (!active) Scheduler.StopAll(mb);
         }
 
         internal static void ReconcileTree(GameObject root)
@@ -158,7 +156,7 @@ namespace UnityEngine
                 s_Destroys.RemoveAll(d =>
                 {
                     if (d.Target.m_Destroyed) return true;
-                    if (now < d.Due - Eps) return false;
+                    if (now < d.Due - Scheduler.Eps) return false;
                     due.Add(d.Target);
                     return true;
                 });
@@ -256,14 +254,13 @@ namespace UnityEngine
         internal static GameObject FindGameObject(string name)
         {
             if (name == null) return null;
-            List<GameObject> roots = ActiveRoots();
             if (name.IndexOf('/') >= 0)
             {
                 string path = name.TrimStart('/');
                 int slash = path.IndexOf('/');
                 string first = slash < 0 ? path : path.Substring(0, slash);
                 string rest = slash < 0 ? "" : path.Substring(slash + 1);
-                foreach (GameObject root in roots)
+                foreach (GameObject root in ActiveRoots())
                 {
                     if (root.name != first || !root.activeInHierarchy) continue;
                     if (rest.Length == 0) return root;
@@ -272,24 +269,7 @@ namespace UnityEngine
                 }
                 return null;
             }
-            foreach (GameObject root in roots)
-            {
-                GameObject found = FindByName(root, name);
-                if (found != null) return found;
-            }
-            return null;
-        }
-
-        static GameObject FindByName(GameObject go, string name)
-        {
-            if (!go.m_ActiveSelf || go.m_Dying || go.m_Destroyed) return null;
-            if (go.name == name) return go;
-            foreach (Transform child in go.transform.m_Children)
-            {
-                GameObject found = FindByName(child.m_GameObject, name);
-                if (found != null) return found;
-            }
-            return null;
+            return FindFirst(go => go.name == name ? go : null);
         }
 
         internal static T FindFirst<T>(Func<GameObject, T> pick) where T : class
@@ -332,11 +312,7 @@ namespace UnityEngine
             finally { s_Building = null; }
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())
                 if (mb.IsAlive && IsLoaded(SceneOf(mb.m_GameObject), scene)) Reconcile(mb);
-            if (!sendLevelLoaded) return;
-            var args = new object[] { index };
-            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
-                if (mb.isActiveAndEnabled && IsLoaded(SceneOf(mb.m_GameObject), scene))
-                    Messages.SendMaybeCoroutine(mb, "OnLevelWasLoaded", args);
+            if (sendLevelLoaded) Broadcast("OnLevelWasLoaded", new object[] { index });
         }
 
         static bool IsLoaded(SceneData s, SceneData active) => s == active || s == s_DontDestroy;
@@ -348,7 +324,7 @@ namespace UnityEngine
             s_InFrame = true;
             try { RunFrame(); }
             finally { s_InFrame = false; }
-            PlayerPrefs.FlushIfDirty();
+            PlayerPrefs.Flush();
         }
 
         static void RunFrame()
@@ -394,8 +370,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())
             {
                 if (!mb.m_Started || !mb.isActiveAndEnabled) continue;
-                var m = Messages.Find(mb.GetType(), name, 0);
-                if (m != null) Messages.Invoke(mb, m, null);
+                Messages.Send(mb, name);
             }
         }
 
@@ -418,11 +393,10 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            PlayerPrefs.FlushIfDirty();
+            PlayerPrefs.Flush();
             for (int pass = 0; pass < 4; pass++)
             {
-                var roots = new List<GameObject>(s_Active.Roots);
-                roots.AddRange(s_DontDestroy.Roots);
+                var roots = ActiveRoots();
                 roots.AddRange(s_Templates.Roots);
                 if (roots.Count == 0) break;
                 foreach (GameObject root in roots) DestroyNow(root);

@@ -43,7 +43,7 @@ namespace UnityEngine
                     for (int i = 0; i < items.Count; i++) array.SetValue(items[i], i);
                     return array;
                 }
-                if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+                if (Cloner.IsList(type))
                 {
                     Type e = type.GetGenericArguments()[0];
                     var list = (IList)Activator.CreateInstance(type);

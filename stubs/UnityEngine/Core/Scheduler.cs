@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour Owner;
         internal IEnumerator Enumerator;
-        internal Coroutine Handle;
         internal Routine NestedParent;   // the routine that yielded this IEnumerator
         internal Routine Child;          // the nested IEnumerator this routine waits for
         internal Routine Awaited;        // the Coroutine this routine waits for
@@ -34,11 +33,9 @@ namespace UnityEngine
             internal double Due;
         }
 
-        const double Eps = 1e-5;   // absorbs the float rounding of delays such as 0.1f
+        internal const double Eps = 1e-5;   // absorbs the float rounding of delays such as 0.1f
         static readonly List<Routine> s_Routines = new List<Routine>();
         static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
-
-        internal static int RoutineCount => s_Routines.Count;
 
         internal static int PendingInvokes
         {
@@ -67,10 +64,10 @@ namespace UnityEngine
                 return null;
             }
             var r = new Routine { Owner = owner, Enumerator = routine };
-            r.Handle = new Coroutine(r);
+            var handle = new Coroutine(r);
             s_Routines.Add(r);
             Step(r);
-            return r.Handle;
+            return handle;
         }
 
         // Runs a routine until its next wait; nested IEnumerators run at once, finished ones let it continue.
@@ -81,13 +78,13 @@ namespace UnityEngine
                 object current;
                 try
                 {
-                    if (!r.Enumerator.MoveNext()) { Finish(r); return; }
+                    if (!r.Enumerator.MoveNext()) { Kill(new List<Routine> { r }); return; }
                     current = r.Enumerator.Current;
                 }
                 catch (Exception ex)
                 {
                     Engine.LogException(ex);
-                    Finish(r);
+                    Kill(new List<Routine> { r });
                     return;
                 }
                 if (r.Done) return;
@@ -111,7 +108,6 @@ namespace UnityEngine
                         return;
                     case IEnumerator nested:
                         var child = new Routine { Owner = r.Owner, Enumerator = nested, NestedParent = r };
-                        child.Handle = new Coroutine(child);
                         s_Routines.Add(child);
                         r.Kind = WaitKind.None;
                         r.Child = child;
@@ -125,14 +121,6 @@ namespace UnityEngine
                         return;
                 }
             }
-        }
-
-        static void Finish(Routine r)
-        {
-            if (r.Done) return;
-            var killed = new List<Routine>();
-            MarkDone(r, killed);
-            foreach (Routine k in killed) ResumeDependents(k);
         }
 
         static void MarkDone(Routine r, List<Routine> killed)
