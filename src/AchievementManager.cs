@@ -599,6 +599,7 @@ public class AchievementManager : MonoBehaviour {
 	/// tiers at once.
 	/// </summary>
 	public void ExplosiveBarrelKills(List<Enemy>enemies){
+		DataManager.SetValue(Trackers.barrelKills, DataManager.GetInt(Trackers.barrelKills) + enemies.Count);
 		if(DoesNotHaveAchievement(DataManager.Achievements.BarrelKill3) && DataManager.GetInt(AchievementManager.Trackers.barrelKills) >= ExploseKill3){
 			AddAchievement(DataManager.Achievements.BarrelKill3, "Kill "+ExploseKill3+" enemies using the explosive barrels.");
 			Social.ReportProgress("YOUR_ACHIEVEMENT_ID_BARREL_KILL_3",100, (bool success) => {

@@ -29,7 +29,6 @@ public abstract class Cell : MonoBehaviour, IGraphNode
     public bool IsExit;
     public bool IsUpgrade;
     public bool IsExplosive;
-    public bool IsCrumbling;
     public bool Pulsating;
 
     /// <summary>

@@ -48,7 +48,6 @@ public class ExplosiveBarrel : MonoBehaviour {
         StartCoroutine(ExplosionAnimation(1.5f, new Vector2(0.75f, 0.75f), 1f, 1f));
         // Only player 1 units with exactly one hit point are passed on, since the blast's damage
         // of 1 will kill them.
-        DataManager.SetValue(AchievementManager.Trackers.barrelKills, DataManager.GetInt(AchievementManager.Trackers.barrelKills) + units.FindAll(u => u.HitPoints.Equals(1) && u.PlayerNumber.Equals(1)).Count);
         AchievementManager.Instance.ExplosiveBarrelKills(units.FindAll(u => u.HitPoints.Equals(1) && u.PlayerNumber.Equals(1)).ConvertAll(u => (Enemy)u));
 
         // Short delay so the shake, sound and poof start before the damage is dealt.

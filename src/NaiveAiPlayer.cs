@@ -49,8 +49,6 @@ public class NaiveAiPlayer : Player
 
 			MyHero hero = CellGrid.Instance.Hero;
 			
-			List<Enemy> allEnemies = CellGrid.Instance.Units.FindAll(u => u.PlayerNumber.Equals(PlayerNumber)).Select(unit => (Enemy)unit).ToList();
-			
 			Enemy idleEnemy = null, enemyAttack = null;
 			
 			if (hero.HitPoints > 0) {
@@ -64,9 +62,6 @@ public class NaiveAiPlayer : Player
 							break;
 						}
 						if (e.Finished == true) {
-							if (e.HitPoints <= 0 || e.Cell.IsExit || e.Cell.IsCrumbling) {
-								allEnemies.Remove(e);
-							}
 							break;
 						} else {
 							if (CanAttack(e)) {
@@ -94,7 +89,6 @@ public class NaiveAiPlayer : Player
 								break;
 							}
 						}
-						yield return new WaitForEndOfFrame();
 					}
 				}
 				// The kept attacker strikes once, under the same armour rule, and only if the hero

@@ -163,7 +163,6 @@ public class UpgradeController : TransitionEffects
 			}
 
 			Buttons.Add(randomUpgrade);
-			Buttons[Buttons.Count - 1].GetComponent<Upgrades>().Used = randomUpgrade.GetComponent<Upgrades>().Used;
 		}
 	}
 
@@ -189,7 +188,6 @@ public class UpgradeController : TransitionEffects
 				upgrade = randomUpgrade.GetComponent<Upgrades>();
 			}
 			Buttons.Add(randomUpgrade);
-			Buttons[Buttons.Count - 1].GetComponent<Upgrades>().Used = randomUpgrade.GetComponent<Upgrades>().Used;
 		}
 	}
 
