@@ -106,7 +106,7 @@ namespace Example
             if (Host.SceneLoadPending || Host.PendingInvokes > 0) return true;
             CellGrid grid = CellGrid.Instance;
             if (grid == null || grid.Units == null) return false;
-            if (grid.Units.Exists(u => u != null && !u.Animator.NotMoving())) return true;
+            if (!grid.NothingMoving()) return true;
             if (UnityEngine.Object.FindObjectsOfType<TransitionEffects>().Any(t =>
                     t.BusyDarkening || t.BusyLightening || t.BusyDarkeningPart || t.BusyLighteningPart || t.BusyFlyingIn))
                 return true;
@@ -136,7 +136,7 @@ namespace Example
         {
             CellGrid grid = CellGrid.Instance;
             if (grid == null || grid.Cells == null) return "no grid in this scene";
-            Cell cell = grid.Cells.Find(c => c != null && c.OffsetCoord == new Vector2(x, y));
+            Cell cell = TutorialManager.GetCell(x, y);
             if (cell == null) return "no cell " + x + " " + y;
             Host.PointerEnter(null);
             Host.PointerEnter(cell.gameObject);

@@ -194,7 +194,7 @@ public class PCGCellGenerator : MonoBehaviour
         DataManager.Instance.InitializeItems(hero);
     }
 
-    Unit PlaceUnit(GameObject prefab, Cell cell)
+    public Unit PlaceUnit(GameObject prefab, Cell cell)
     {
         GameObject go = Instantiate(prefab);
         go.name = prefab.name;

@@ -47,7 +47,7 @@ public abstract class Play : IDisposable
     protected static string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
     protected static CellGrid Grid => CellGrid.Instance;
     protected static MyHero Hero => CellGrid.Instance.Hero;
-    protected static Cell CellAt(int x, int y) => Grid.Cells.Find(c => c.OffsetCoord == new Vector2(x, y));
+    protected static Cell CellAt(int x, int y) => TutorialManager.GetCell(x, y);
     protected static string TextOf(string name) => GameObject.Find(name).GetComponent<Text>().text;
 
     /// <summary>Moves a unit onto another cell, as its own moves leave it.</summary>
@@ -73,14 +73,8 @@ public abstract class Play : IDisposable
     /// <summary>A soldier of the level's prefabs (e.g. "BlueSoldier") on (x, y), placed as the generator places it.</summary>
     protected static Enemy Spawn(string name, int x, int y)
     {
-        GameObject go = UnityEngine.Object.Instantiate(PCGCellGenerator.Instance.Enemies.First(e => e.name == name));
-        go.name = name;
-        go.transform.SetParent(DataManager.Instance.UnitParent);
-        Enemy enemy = go.GetComponent<Enemy>();
-        enemy.Cell = Free(x, y);
-        enemy.Cell.IsTaken = true;
-        go.transform.position = enemy.Cell.transform.position;
-        Grid.Units.Add(enemy);
+        PCGCellGenerator generator = PCGCellGenerator.Instance;
+        var enemy = (Enemy)generator.PlaceUnit(generator.Enemies.First(e => e.name == name), Free(x, y));
         enemy.UnitClicked += (sender, e) => Grid.CellGridState.OnUnitClicked(enemy);
         enemy.Initialize();
         return enemy;

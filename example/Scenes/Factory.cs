@@ -14,7 +14,7 @@ namespace Example.Scenes
 
         public static GameObject Obj(string name, Transform parent = null, bool active = true)
         {
-            GameObject go = parent == null ? new GameObject(name) : new GameObject(name, parent);
+            GameObject go = new GameObject(name, parent);
             if (!active) go.SetActive(false);
             return go;
         }
